@@ -1,5 +1,4 @@
 using Android.App;
-using Android.Widget;
 using Android.OS;
 using System;
 using System.Threading.Tasks;

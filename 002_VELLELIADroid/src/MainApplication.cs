@@ -3,7 +3,6 @@ using Android.Runtime;
 using CoreWSM;
 using CoreWSM.debug;
 using CoreWSM.interfaces;
-using FormsGestures.Droid;
 using VELLELIA.ic_appsys;
 using System;
 

@@ -1,7 +1,6 @@
 using System;
 using VELLELIA.ic_pagemodel;
 using VELLELIA.ic_viewmodel;
-using VELLELIA.type_info;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CoreWSM.debug;

@@ -1,12 +1,10 @@
 using Xamarin.Forms;
 using System;
 using Xamarin.Forms.Xaml;
-using VELLELIA.ic_global;
 using VELLELIA.ic_pagemodel;
 using CoreWSM.debug;
 using CoreWSM.helper;
 using CoreWSM.render;
-using CoreWSM.service;
 
 namespace VELLELIA.ic_page
 {
@@ -20,8 +18,8 @@ namespace VELLELIA.ic_page
             {
                 InitializeComponent();
                 NavigationPage.SetBackButtonTitle(this, Translator.Instance["Back"]);
-                // Shares the main page model instance, which the XAML bindings resolve against.
-                BindingContext = VELLELIA.ic_pagemodel.Pagemodel_Holder.Pagemodel_Main_Instance;
+                // Shares the location page model instance, which the XAML bindings resolve against.
+                BindingContext = VELLELIA.ic_pagemodel.Pagemodel_Holder.Pagemodel_Location_Instance;
             }
             catch (Exception ex)
             {

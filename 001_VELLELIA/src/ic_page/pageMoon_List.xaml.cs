@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using VELLELIA.ic_model;
 using VELLELIA.ic_viewmodel;
 using VELLELIA.ic_service;
 using CoreWSM;

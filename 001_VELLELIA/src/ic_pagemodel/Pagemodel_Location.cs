@@ -13,7 +13,6 @@ namespace VELLELIA.ic_pagemodel
 
     using CoreWSM.helper;
     using CoreWSM.debug;
-    using CoreWSM.performance;
     using CoreWSM.viewmodel;
     using CoreWSM.interfaces;
 

@@ -13,7 +13,6 @@ namespace VELLELIA.ic_pagemodel
 
     using CoreWSM.helper;
     using CoreWSM.debug;
-    using CoreWSM.data;
 
     using VELLELIA.ic_db;
     using VELLELIA.ic_viewmodel;

@@ -4,7 +4,7 @@ using CoreWSM.debug;
 
 namespace VELLELIA.ic_service
 {
-    class classDB_Manager : interfaces.IDB_Manager
+    class classDB_Manager : CoreWSM.interfaces.IDB_Manager
     {
         public void Migrate_DB_Check_Before_Renew()
         {

@@ -1,0 +1,95 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
+using AndroidHost;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace VELLELIA.Tests
+{
+    /// <summary>
+    /// Runs a test on a phone of its own: every app assembly is loaded anew, as in a new app
+    /// process, with a new data folder, and the app starts through the launcher as on the device.
+    /// </summary>
+    public static class Phone
+    {
+        static readonly string Bin = Path.GetDirectoryName(typeof(Phone).Assembly.Location);
+
+        class Process_Context : AssemblyLoadContext
+        {
+            protected override Assembly Load(AssemblyName name)
+            {
+                if (name.Name.StartsWith("xunit")) return null;
+                string path = Path.Combine(Bin, name.CultureName ?? "", name.Name + ".dll");
+                return File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+            }
+        }
+
+        /// <summary>
+        /// Outside a phone, runs the calling test on a new one (new data folder and sync store,
+        /// GPS at Berlin unless given) and returns true; on the phone returns false.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool Fresh(string gps = "52.52,13.40")
+        {
+            if (AssemblyLoadContext.GetLoadContext(typeof(Phone).Assembly) != AssemblyLoadContext.Default) return false;
+            string folder = Path.Combine(Path.GetTempPath(), "vellelia_tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Environment.SetEnvironmentVariable("VELLELIA_DATA", Path.Combine(folder, "phone"));
+            Environment.SetEnvironmentVariable("VELLELIA_SYNC", Path.Combine(folder, "sync_store.json"));
+            Environment.SetEnvironmentVariable("VELLELIA_GPS", gps);
+            Environment.SetEnvironmentVariable("VELLELIA_PERMISSION", null);
+            Run(new StackFrame(1).GetMethod());
+            return true;
+        }
+
+        /// <summary>The app is closed and started again: the next part of the test runs in a new process on the same data.</summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void Restart(string part, string data_folder = null)
+        {
+            if (data_folder != null) Environment.SetEnvironmentVariable("VELLELIA_DATA", data_folder);
+            Run(new StackFrame(1).GetMethod().DeclaringType.GetMethod(part));
+        }
+
+        static void Run(MethodBase test)
+        {
+            Assembly tests = new Process_Context().LoadFromAssemblyPath(typeof(Phone).Assembly.Location);
+            Type type = tests.GetType(test.DeclaringType.FullName);
+            try { type.GetMethod(test.Name).Invoke(Activator.CreateInstance(type), null); }
+            catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+        }
+
+        /// <summary>Starts the app as the launcher does, answering every dialog with the given answer.</summary>
+        public static void Start(bool answer = true)
+        {
+            Screen.Auto_Answer = answer;
+            Screen.Start();
+        }
+
+        public static void Wait(Func<bool> condition, string what, int timeout_ms = 20000)
+        {
+            Assert.True(Screen.Wait_Until(condition, timeout_ms), "waited in vain for: " + what + "\n" + Screen.Render());
+        }
+
+        /// <summary>The lines the screen shows now.</summary>
+        public static string[] Shows() => Screen.Lines().Select(l => l.Line.Trim()).ToArray();
+
+        /// <summary>The line after the first one showing the label, e.g. the time after "Sunrise".</summary>
+        public static string After(string label)
+        {
+            string[] lines = Shows();
+            int index = Array.IndexOf(lines, label);
+            return index >= 0 && index + 1 < lines.Length ? lines[index + 1] : null;
+        }
+
+        public static void Tap(string text) => Assert.True(Screen.Tap(text), "nothing shows " + text + "\n" + Screen.Render());
+
+        public static void No_Exception_Reported() => Assert.Empty(CoreWSM.debug.CoreExceptionHandler.Reported);
+    }
+}
