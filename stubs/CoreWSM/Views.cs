@@ -167,9 +167,10 @@ namespace CoreWSM.layer
         void Choose(string code, string name)
         {
             IPage_Manager page_manager = DependencyService.Get<IPage_Manager>();
-            page_manager.Lang_Changed_Before();
             CoreRun.Save("Language_Selected_Selected", name);
             CoreRun.Save(nameof(CoreUser.Language_Selected), code);
+            // Before the pages are built anew, the project refreshes its lists in the new language.
+            page_manager.Lang_Changed_Before();
             CoreViewmodel.CoreLayerNavigation_Instance.Close(this);
             page_manager.Check_Flyout_Default_Page(true);
             page_manager.Create_Menu();

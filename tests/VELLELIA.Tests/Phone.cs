@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -7,6 +8,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Runtime.Loader;
 using AndroidHost;
+using Xamarin.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -54,14 +56,14 @@ namespace VELLELIA.Tests
         public static void Restart(string part, string data_folder = null)
         {
             if (data_folder != null) Environment.SetEnvironmentVariable("VELLELIA_DATA", data_folder);
-            Run(new StackFrame(1).GetMethod().DeclaringType.GetMethod(part));
+            Run(new StackFrame(1).GetMethod().DeclaringType.GetMethod(part, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic));
         }
 
         static void Run(MethodBase test)
         {
             Assembly tests = new Process_Context().LoadFromAssemblyPath(typeof(Phone).Assembly.Location);
             Type type = tests.GetType(test.DeclaringType.FullName);
-            try { type.GetMethod(test.Name).Invoke(Activator.CreateInstance(type), null); }
+            try { type.GetMethod(test.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(Activator.CreateInstance(type), null); }
             catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         }
 
@@ -86,6 +88,33 @@ namespace VELLELIA.Tests
             string[] lines = Shows();
             int index = Array.IndexOf(lines, label);
             return index >= 0 && index + 1 < lines.Length ? lines[index + 1] : null;
+        }
+
+        /// <summary>The time shown after the label, e.g. after "Sunrise".</summary>
+        public static TimeSpan Time_After(string label) => DateTime.Parse(After(label), English).TimeOfDay;
+
+        public static readonly CultureInfo English = new CultureInfo("en");
+
+        /// <summary>Taps the home page's date text and picks the day in the picker it opens.</summary>
+        public static void Set_Date(DateTime day)
+        {
+            Tap(Screen.Lines().First(l => l.Element is Label label && label.GestureRecognizers.OfType<TapGestureRecognizer>().Any(t => t.Command == null)).Text);
+            Shown picker = Screen.Lines().First(l => l.Line.Contains("(picker open)"));
+            Assert.True(Screen.Type(int.Parse(picker.Text.Substring(1)), day.ToString("yyyy-MM-dd")));
+            Wait(() => Shows().Contains(day.ToString("ddd, d MMM yyyy", English)), "the day " + day.ToShortDateString());
+        }
+
+        /// <summary>Adds a place through the home page's add button and the form.</summary>
+        public static void Add_Place(string name, string latitude, string longitude, string notice = "")
+        {
+            Tap("Add location");
+            Wait(() => Screen.Top_Page is VELLELIA.ic_page.pageLocation_Entry, "the form");
+            Screen.Type(1, name);
+            Screen.Type(3, latitude);
+            Screen.Type(4, longitude);
+            Screen.Type(5, notice);
+            Tap("Save");
+            Wait(() => !(Screen.Top_Page is VELLELIA.ic_page.pageLocation_Entry), "the form to close");
         }
 
         public static void Tap(string text) => Assert.True(Screen.Tap(text), "nothing shows " + text + "\n" + Screen.Render());

@@ -42,10 +42,11 @@ namespace VELLELIA.ic_layer
             // over to the newly picked location.
             var tempWorkTime = Pagemodel_Holder.Pagemodel_Global_Instance.Location_Now.Location_Datetime_Work;
 
-            Pagemodel_Holder.Pagemodel_Global_Instance.Location_Now = item;
             // This writes onto the row object itself, which is shared with Location_List_OC, so
-            // the list entry keeps this date too.
-            Pagemodel_Holder.Pagemodel_Global_Instance.Location_Now.Location_Datetime_Work = tempWorkTime ;
+            // the list entry keeps this date too. It is written before the row is shown, so the
+            // shown texts are those of the working date.
+            item.Location_Datetime_Work = tempWorkTime ;
+            Pagemodel_Holder.Pagemodel_Global_Instance.Location_Now = item;
 
             CoreWSM.CoreViewmodel.CoreLayerNavigation_Instance.Close(this);
         }

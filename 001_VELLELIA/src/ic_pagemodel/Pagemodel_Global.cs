@@ -165,7 +165,7 @@ namespace VELLELIA.ic_pagemodel
         private bool use_Phone_Timezone;
         /// <summary>
         /// Shows the times in the phone's timezone instead of the place's; a change recalculates
-        /// the shown place and the yearly list.
+        /// the shown place, and is raised as a change of it, on which the yearly list is rebuilt.
         /// </summary>
         public bool Use_Phone_Timezone
         {
@@ -181,10 +181,6 @@ namespace VELLELIA.ic_pagemodel
                 }
                 OnPropertyChanged(new PropertyChangedEventArgs("Use_Phone_Timezone"));
                 OnPropertyChanged(new PropertyChangedEventArgs("Location_Now"));
-                if (sunMoon_List_OC.Count > 0)
-                {
-                    Refresh_SunMoon_List();
-                }
             }
         }
 

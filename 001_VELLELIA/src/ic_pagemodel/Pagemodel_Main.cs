@@ -346,6 +346,7 @@ namespace VELLELIA.ic_pagemodel
 
                             OnPropertyChanged(new PropertyChangedEventArgs("Location_Now"));
 
+                            OnPropertyChanged(new PropertyChangedEventArgs("Location_Datetime_Work"));
                             OnPropertyChanged(new PropertyChangedEventArgs("Location_Datetime_Work_Text"));           
                         
                             OnPropertyChanged(new PropertyChangedEventArgs("Location_Sunrise_Text"));

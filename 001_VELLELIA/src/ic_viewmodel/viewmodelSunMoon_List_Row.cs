@@ -224,9 +224,9 @@ namespace VELLELIA.ic_viewmodel
                         Hours_App = Hours_App + 1;
                     }
                     /// device zone zu location zone
-                    double Hours_Differenz = Math.Abs(SunMoon_Location.Location_Base_OffSet_Hours - Hours_App);
+                    double Hours_Differenz = Math.Abs(BaseUtcOffset_Seconds / 3600 - Hours_App);
                     /// tausch örtlich zeit für app zeit
-                    if (SunMoon_Location.Location_Base_OffSet_Hours < Hours_Differenz)
+                    if (BaseUtcOffset_Seconds / 3600 > Hours_App)
                     {
                         BaseUtcOffset_Seconds -= Hours_Differenz * 60 * 60;
                     }
