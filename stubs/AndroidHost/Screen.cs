@@ -34,11 +34,15 @@ namespace AndroidHost
         /// <summary>When set, every dialog is answered at once with this answer (a test's own answer).</summary>
         public static bool? Auto_Answer { get; set; }
 
+        /// <summary>Every dialog shown, in turn.</summary>
+        public static readonly List<AlertArguments> Shown_Dialogs = new List<AlertArguments>();
+
         /// <summary>Starts the app as the phone's launcher does and waits for its first page.</summary>
         public static void Start()
         {
             MessagingCenter.Subscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName, (sender, alert) =>
             {
+                lock (Shown_Dialogs) Shown_Dialogs.Add(alert);
                 if (Auto_Answer.HasValue) alert.SetResult(Auto_Answer.Value);
                 else Dialog = alert;
             });
@@ -218,7 +222,7 @@ namespace AndroidHost
         static string Display(Picker picker, object item)
         {
             var holder = new Label { BindingContext = item };
-            holder.SetBinding(Label.TextProperty, picker.ItemDisplayBinding);
+            holder.SetBinding(Label.TextProperty, new Binding(((Binding)picker.ItemDisplayBinding).Path));
             return holder.Text;
         }
 
