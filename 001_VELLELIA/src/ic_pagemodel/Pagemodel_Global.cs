@@ -76,7 +76,8 @@ namespace VELLELIA.ic_pagemodel
                 ObservableCollection<viewmodelLocation_List_Row> Location_List_New = new ObservableCollection<viewmodelLocation_List_Row>();
                 if (Location_GPS_Row != null)
                 {
-                    Location_List_New.Add(Location_GPS_Row);
+                    // Built anew like the saved rows, so its texts follow the language.
+                    Location_List_New.Add(new viewmodelLocation_List_Row(Location_GPS_Row.Location_Name, Location_GPS_Row.Location_Latitude, Location_GPS_Row.Location_Longitude));
                 }
                 foreach (table_location_list Location_Data in CoreDB.Query<table_location_list>("select * from location_list where Location_Status_For_Server=?", "Active"))
                 {
