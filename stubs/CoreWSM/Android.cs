@@ -58,7 +58,6 @@ namespace CoreWSM
         public static CrossSwitchPushNotification Current { get; } = new CrossSwitchPushNotification();
 
         string token;
-        EventHandler<PushTokenEventArgs> token_refresh;
 
         internal void Start() => token = token ?? Guid.NewGuid().ToString("N");
 
@@ -67,10 +66,10 @@ namespace CoreWSM
         {
             add
             {
-                token_refresh += value;
                 if (token != null) Task.Run(() => value(this, new PushTokenEventArgs { Token = token }));
             }
-            remove { token_refresh -= value; }
+            // The token is handed out once, so there is nothing to take back.
+            remove { }
         }
 
         public event EventHandler<PushNotificationReceivedEventArgs> OnNotificationReceived;
@@ -93,10 +92,4 @@ namespace ZXPlatform.Droid
         public static void OnActivityResult(int requestCode, Android.App.Result resultCode, Android.Content.Intent intent) =>
             CoreWSM.debug.CoreLog.debug("ZXPlatform OnActivityResult " + requestCode);
     }
-}
-
-namespace SearchPlaces
-{
-    /// <summary>Stand-in for a place search package's prediction; the app only names it as a list's item type.</summary>
-    public class AutoCompletePrediction { }
 }

@@ -112,6 +112,9 @@ namespace VELLELIA.Tests
             Phone.Tap("fas-location-arrow");
             Assert.False(Screen.Wait_Until(() => Pagemodel_Holder.Pagemodel_Global_Instance.Location_List_OC.Count > 1, 1000));
 
+            CoreWSM.CoreRun.Save("Notification_Location_GPS_SunMoon", true);
+            Phone.Wait(() => CoreWSM.CoreRun.Get<DateTime>("Notification_Location_GPS_SunMoon_Last_Sync_DateTime") > DateTime.MinValue, "a resync without a current location");
+            Assert.Empty(Screen.Notifications());
             Environment.SetEnvironmentVariable("VELLELIA_PERMISSION", null);
             Phone.Tap("fas-location-arrow");
             Phone.Wait(() => Pagemodel_Holder.Pagemodel_Global_Instance.Location_List_OC.Count == 2, "the current location in the list");
@@ -119,6 +122,8 @@ namespace VELLELIA.Tests
             Assert.Equal(0, list[0].Location_ID);
             Assert.Equal("New York", list[0].Location_Name);
             Assert.Contains("Paris", Phone.Shows());
+            Phone.Wait(() => Screen.Notifications().Count >= 6, "the reminders rescheduled for New York");
+            Assert.StartsWith("New York Tomorrow", Screen.Notifications()[0].Description);
             Phone.No_Exception_Reported();
         }
 
