@@ -32,6 +32,7 @@ namespace VELLELIA.Tests
             Assert.Equal(phase.Name, Phone.After("Phase"));
             Assert.Contains("(image " + phase.Graphic + ")", Phone.Shows());
 
+            Assert.DoesNotContain("Choose a location", Phone.Shows());
             Phone.Add_Place("Sydney", "-33.87", "151.21", "Harbour");
             Phone.Tap("Choose a location");
             Phone.Tap("Sydney");
@@ -40,6 +41,11 @@ namespace VELLELIA.Tests
             Near(new TimeSpan(7, 0, 0), Phone.Time_After("Sunrise"), "Sydney sunrise");
             Near(new TimeSpan(16, 54, 0), Phone.Time_After("Sunset"), "Sydney sunset");
             Assert.Empty(Screen.Top_Page.Navigation.ModalStack);
+
+            // A change of the list keeps the place shown, with its working date.
+            Phone.Add_Place("Oslo", "59.91", "10.75");
+            Assert.Contains("Harbour", Phone.Shows());
+            Assert.Contains("Sun, 21 Jun 2026", Phone.Shows());
             Phone.No_Exception_Reported();
         }
 

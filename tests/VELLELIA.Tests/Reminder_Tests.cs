@@ -57,29 +57,41 @@ namespace VELLELIA.Tests
             Phone.No_Exception_Reported();
         }
 
+        static DateTime Last_Resync => CoreRun.Get<DateTime>("Notification_Location_GPS_SunMoon_Last_Sync_DateTime");
+
         [Fact]
         public void Database_Start_Resyncs_When_The_Last_Resync_Is_Seven_Days_Old_Only()
         {
             if (Phone.Fresh()) return;
             Reminder_On_In_Berlin();
-            CoreRun.Save("Notification_Location_GPS_SunMoon_Last_Sync_DateTime", DateTime.Now.AddDays(-6));
 
             Phone.Restart(nameof(Six_Days_Old));
         }
 
         void Six_Days_Old()
         {
+            CoreRun.Save("Notification_Location_GPS_SunMoon_Last_Sync_DateTime", DateTime.Now.AddDays(-6));
             Phone.Start();
-            Assert.False(Screen.Wait_Until(() => CoreRun.Get<DateTime>("Notification_Location_GPS_SunMoon_Last_Sync_DateTime") > DateTime.Now.AddDays(-1), 1500));
-            CoreRun.Save("Notification_Location_GPS_SunMoon_Last_Sync_DateTime", DateTime.Now.AddDays(-7));
+            Assert.False(Screen.Wait_Until(() => Last_Resync > DateTime.Now.AddDays(-1), 1500));
 
             Phone.Restart(nameof(Seven_Days_Old));
         }
 
         void Seven_Days_Old()
         {
+            CoreRun.Save("Notification_Location_GPS_SunMoon_Last_Sync_DateTime", DateTime.Now.AddDays(-7));
             Phone.Start();
-            Phone.Wait(() => CoreRun.Get<DateTime>("Notification_Location_GPS_SunMoon_Last_Sync_DateTime") > DateTime.Now.AddMinutes(-1), "a resync");
+            Phone.Wait(() => Last_Resync > DateTime.Now.AddMinutes(-1), "a resync");
+
+            Phone.Restart(nameof(Old_But_Switched_Off));
+        }
+
+        void Old_But_Switched_Off()
+        {
+            CoreRun.Save("Notification_Location_GPS_SunMoon", false);
+            CoreRun.Save("Notification_Location_GPS_SunMoon_Last_Sync_DateTime", DateTime.Now.AddDays(-8));
+            Phone.Start();
+            Assert.False(Screen.Wait_Until(() => Last_Resync > DateTime.Now.AddDays(-1), 1500));
         }
 
         [Fact]
