@@ -79,7 +79,6 @@ namespace Android.App
         internal static void Finish(Activity activity)
         {
             bool was_top = activity == Top;
-            activity.IsFinishing = true;
             lock (Back_Stack) Back_Stack.Remove(activity);
             if (was_top && Top != null) Guard(Top.Resume);
         }

@@ -39,8 +39,6 @@ namespace Android.App
     {
         public Intent Intent { get; set; }
 
-        public bool IsFinishing { get; internal set; }
-
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         protected virtual void OnStart() { }
         protected virtual void OnResume() { }

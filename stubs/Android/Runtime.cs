@@ -35,11 +35,9 @@ namespace Android.Runtime
 
 namespace Android.OS
 {
+    /// <summary>The saved state of an activity; the system here starts every activity without one.</summary>
     public class Bundle
     {
-        readonly System.Collections.Generic.Dictionary<string, string> values = new System.Collections.Generic.Dictionary<string, string>();
-        public void PutString(string key, string value) => values[key] = value;
-        public string GetString(string key) => values.TryGetValue(key, out var value) ? value : null;
     }
 }
 

@@ -157,7 +157,6 @@ namespace Xamarin.Essentials
 
     public class Placemark
     {
-        public Location Location { get; set; }
         public string CountryCode { get; set; }
         public string Locality { get; set; }
         public string PostalCode { get; set; }
@@ -184,7 +183,7 @@ namespace Xamarin.Essentials
             IEnumerable<Placemark> found = Zone_Table.Rows
                 .OrderBy(row => Zone_Table.Distance_Km(latitude, longitude, row.Latitude, row.Longitude))
                 .Take(1)
-                .Select(row => new Placemark { Location = new Location(row.Latitude, row.Longitude), Locality = row.City, CountryCode = row.Country_Code, PostalCode = "", Thoroughfare = "", SubThoroughfare = "" })
+                .Select(row => new Placemark { Locality = row.City, CountryCode = row.Country_Code, PostalCode = "", Thoroughfare = "", SubThoroughfare = "" })
                 .ToList();
             return Task.FromResult(found);
         }

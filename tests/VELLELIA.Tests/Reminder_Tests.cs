@@ -109,6 +109,19 @@ namespace VELLELIA.Tests
             Assert.True(tapped);
             Assert.Same(main, Android.App.AndroidSystem.Top);
             Phone.No_Exception_Reported();
+
+            Phone.Restart(nameof(Tapped_While_The_App_Is_Not_Running));
+        }
+
+        void Tapped_While_The_App_Is_Not_Running()
+        {
+            bool tapped = false;
+            LocalNotificationCenter.Current.NotificationActionTapped += e => tapped = e.IsTapped;
+
+            Android.App.AndroidSystem.Start(typeof(Droid.MainActivity).Assembly, "1");
+
+            Phone.Wait(() => tapped, "the tap handed to the new app");
+            Assert.IsType<Droid.MainActivity>(Android.App.AndroidSystem.Top);
         }
 
         [Fact]
