@@ -55,7 +55,11 @@ namespace Android.App
             if (running != null && attribute.LaunchMode == LaunchMode.SingleTask)
             {
                 // The running instance is brought to the front and gets the intent.
-                lock (Back_Stack) Back_Stack.RemoveRange(Back_Stack.IndexOf(running) + 1, Back_Stack.Count - Back_Stack.IndexOf(running) - 1);
+                lock (Back_Stack)
+                {
+                    int above = Back_Stack.IndexOf(running) + 1;
+                    Back_Stack.RemoveRange(above, Back_Stack.Count - above);
+                }
                 if (previous != null && previous != running) Guard(previous.Pause);
                 Guard(() => running.New_Intent(intent));
                 Guard(running.Resume);

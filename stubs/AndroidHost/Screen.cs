@@ -101,7 +101,6 @@ namespace AndroidHost
                     var lines = new List<Shown>();
                     Page page = Top_Page;
                     if (page == null) return lines;
-                    Watch_Pickers();
                     bool layer = Application.Current.MainPage.Navigation.ModalStack.Contains(page);
                     lines.Add(new Shown { Element = page, Text = page.Title, Line = (layer ? "=== layer " : "=== ") + page.Title + " ===" });
                     foreach (ToolbarItem item in page.ToolbarItems)
@@ -130,6 +129,12 @@ namespace AndroidHost
         static void Walk(object node, int depth, List<Shown> lines, ref int inputs, ref int pickers)
         {
             string indent = new string(' ', depth * 2);
+            // A date picker asking for focus opens its dialog, also while it is hidden.
+            if (node is DatePicker watched)
+            {
+                watched.FocusChangeRequested -= Picker_Focus;
+                watched.FocusChangeRequested += Picker_Focus;
+            }
             if (node is VisualElement visual && !visual.IsVisible && visual != Open_Picker) return;
 
             switch (node)
@@ -301,16 +306,6 @@ namespace AndroidHost
             if (element is View view) yield return view;
             foreach (Element child in ((IElementController)element).LogicalChildren.ToList())
                 foreach (View inner in Views(child)) yield return inner;
-        }
-
-        /// <summary>A date picker asking for focus opens its dialog.</summary>
-        internal static void Watch_Pickers()
-        {
-            foreach (DatePicker picker in Views(Top_Page).OfType<DatePicker>())
-            {
-                picker.FocusChangeRequested -= Picker_Focus;
-                picker.FocusChangeRequested += Picker_Focus;
-            }
         }
 
         static void Picker_Focus(object sender, VisualElement.FocusRequestArgs e)

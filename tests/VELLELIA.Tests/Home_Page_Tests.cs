@@ -17,8 +17,7 @@ namespace VELLELIA.Tests
         public void Shows_Sun_And_Moon_Of_The_Working_Date_In_The_Place_Local_Time()
         {
             if (Phone.Fresh()) return;
-            Phone.Start();
-            Phone.Wait(() => Phone.After("Position") == "52.52/13.4", "the current location");
+            Phone.Start_In_Berlin();
 
             Phone.Set_Date(Midsummer);
 
@@ -66,8 +65,7 @@ namespace VELLELIA.Tests
         public void Day_Controls_And_Swipes_Step_One_Day_And_Every_Text_Follows()
         {
             if (Phone.Fresh()) return;
-            Phone.Start();
-            Phone.Wait(() => Phone.After("Position") == "52.52/13.4", "the current location");
+            Phone.Start_In_Berlin();
             Phone.Set_Date(Midsummer);
             TimeSpan sunset_21 = Phone.Time_After("Sunset");
 
@@ -89,8 +87,7 @@ namespace VELLELIA.Tests
         public void Phone_Timezone_Switches_The_Times_To_The_Phone_Zone_And_Back()
         {
             if (Phone.Fresh()) return;
-            Phone.Start();
-            Phone.Wait(() => Phone.After("Position") == "52.52/13.4", "the current location");
+            Phone.Start_In_Berlin();
             Phone.Set_Date(Midsummer);
             TimeSpan berlin = Phone.Time_After("Sunrise");
             Assert.Contains(TimeZoneInfo.Local.DisplayName, Phone.Shows());
@@ -137,8 +134,7 @@ namespace VELLELIA.Tests
         public void Only_The_Very_First_Start_Reads_The_Position_By_Itself()
         {
             if (Phone.Fresh()) return;
-            Phone.Start();
-            Phone.Wait(() => Phone.Shows().Contains("Berlin"), "the current location");
+            Phone.Start_In_Berlin();
 
             Phone.Restart(nameof(Second_Start));
         }

@@ -80,8 +80,7 @@ namespace VELLELIA.Tests
         public void Language_Deutsch_Switches_Every_Text_And_English_Back()
         {
             if (Phone.Fresh()) return;
-            Phone.Start();
-            Phone.Wait(() => Phone.Shows().Contains("Berlin"), "the current location");
+            Phone.Start_In_Berlin();
             From_Menu("Settings");
             Phone.Tap("General");
             Assert.Contains("Language: English", Phone.Shows());

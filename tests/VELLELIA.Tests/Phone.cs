@@ -74,6 +74,13 @@ namespace VELLELIA.Tests
             Screen.Start();
         }
 
+        /// <summary>Starts the app and waits for the home page to show the current location (the GPS at Berlin).</summary>
+        public static void Start_In_Berlin()
+        {
+            Start();
+            Wait(() => After("Position") == "52.52/13.4", "the current location");
+        }
+
         public static void Wait(Func<bool> condition, string what, int timeout_ms = 20000)
         {
             Assert.True(Screen.Wait_Until(condition, timeout_ms), "waited in vain for: " + what + "\n" + Screen.Render());

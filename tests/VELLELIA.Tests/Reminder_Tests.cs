@@ -15,8 +15,7 @@ namespace VELLELIA.Tests
 
         static void Reminder_On_In_Berlin()
         {
-            Phone.Start();
-            Phone.Wait(() => Phone.Shows().Contains("Berlin"), "the current location");
+            Phone.Start_In_Berlin();
             Screen.Menu();
             Phone.Tap("Notifications");
             Phone.Tap("Daily sun and moon reminder");

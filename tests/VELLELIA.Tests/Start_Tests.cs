@@ -11,9 +11,8 @@ namespace VELLELIA.Tests
         {
             if (Phone.Fresh()) return;
 
-            Phone.Start();
+            Phone.Start_In_Berlin();
 
-            Phone.Wait(() => Phone.After("Position") == "52.52/13.4", "the current location");
             string[] shows = Phone.Shows();
             Assert.Equal("=== VELLELIA ===", shows[0]);
             Assert.Contains("Berlin", shows);

@@ -13,17 +13,11 @@ namespace VELLELIA.Tests
 
         static string Today => DateTime.Now.ToString("ddd, d MMM", Phone.English);
 
-        static void Start_In_Berlin()
-        {
-            Phone.Start();
-            Phone.Wait(() => Phone.Shows().Contains("Berlin"), "the current location");
-        }
-
         [Fact]
         public void Sun_List_Has_A_Row_A_Day_With_Today_Highlighted_And_Scrolled_To()
         {
             if (Phone.Fresh()) return;
-            Start_In_Berlin();
+            Phone.Start_In_Berlin();
             string home = Today + " | " + Phone.After("Sunrise") + " | " + Phone.After("Sunset") + " | " + Phone.After("Day length");
 
             Phone.Tap("Sun");
@@ -40,7 +34,7 @@ namespace VELLELIA.Tests
         public void Moon_List_From_The_Menu_Shows_Rise_Set_And_Phase_Image()
         {
             if (Phone.Fresh()) return;
-            Start_In_Berlin();
+            Phone.Start_In_Berlin();
             Pagemodel_Main main = Pagemodel_Holder.Pagemodel_Main_Instance;
             string home = Today + " | " + main.Location_Moonrise_Text + " | " + main.Location_Moonset_Text;
 
@@ -62,7 +56,7 @@ namespace VELLELIA.Tests
         public void Year_Back_And_Forward_Change_The_Stored_Year_And_The_Rows()
         {
             if (Phone.Fresh()) return;
-            Start_In_Berlin();
+            Phone.Start_In_Berlin();
             Phone.Tap("Sun");
             int year = DateTime.Now.Year;
 
@@ -83,7 +77,7 @@ namespace VELLELIA.Tests
         public void Another_Place_Or_The_Phone_Timezone_Rebuild_The_Rows()
         {
             if (Phone.Fresh()) return;
-            Start_In_Berlin();
+            Phone.Start_In_Berlin();
             Phone.Add_Place("Sydney", "-33.87", "151.21");
             Phone.Tap("Sun");
             Phone.Wait(() => Rows().Length > 0, "the rows");

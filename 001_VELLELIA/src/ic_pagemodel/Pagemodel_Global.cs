@@ -29,9 +29,12 @@ namespace VELLELIA.ic_pagemodel
         }
 
         /// <summary>
-        /// The current position (Location_ID 0), once the GPS gave one.
+        /// The current position and its place name, once the GPS gave one; its row (Location_ID 0)
+        /// is built on each refresh.
         /// </summary>
-        private viewmodelLocation_List_Row Location_GPS_Row;
+        private Location Location_GPS;
+
+        private string Location_GPS_Name;
 
         #region Locations
         private ObservableCollection<viewmodelLocation_List_Row> location_List_OC = new ObservableCollection<viewmodelLocation_List_Row>();
@@ -74,10 +77,10 @@ namespace VELLELIA.ic_pagemodel
             try
             {
                 ObservableCollection<viewmodelLocation_List_Row> Location_List_New = new ObservableCollection<viewmodelLocation_List_Row>();
-                if (Location_GPS_Row != null)
+                if (Location_GPS != null)
                 {
                     // Built anew like the saved rows, so its texts follow the language.
-                    Location_List_New.Add(new viewmodelLocation_List_Row(Location_GPS_Row.Location_Name, Location_GPS_Row.Location_Latitude, Location_GPS_Row.Location_Longitude));
+                    Location_List_New.Add(new viewmodelLocation_List_Row(Location_GPS_Name, Location_GPS.Latitude, Location_GPS.Longitude));
                 }
                 foreach (table_location_list Location_Data in CoreDB.Query<table_location_list>("select * from location_list where Location_Status_For_Server=?", "Active"))
                 {
@@ -148,7 +151,8 @@ namespace VELLELIA.ic_pagemodel
                         if (location == null) return;
 
                         Placemark placemark = (await Geocoding.GetPlacemarksAsync(location.Latitude, location.Longitude))?.FirstOrDefault();
-                        Location_GPS_Row = new viewmodelLocation_List_Row(placemark?.Locality ?? Translator.Instance["Location"], location.Latitude, location.Longitude);
+                        Location_GPS_Name = placemark?.Locality ?? Translator.Instance["Location"];
+                        Location_GPS = location;
 
                         // The position is no user content, so nothing is synced for it.
                         DependencyService.Get<IList_Data_Manager>().Content_Updated(new List<string> { "location_gps_position" }, false);
