@@ -26,5 +26,31 @@ namespace VELLELIA.Tests
             Assert.IsType<VELLELIA.Droid.MainActivity>(Android.App.AndroidSystem.Top);
             Phone.No_Exception_Reported();
         }
+
+        [Fact]
+        public void Back_Closes_The_Layer_Then_Pops_The_Page_And_On_The_Home_Page_Ends_The_App()
+        {
+            if (Phone.Fresh()) return;
+            Phone.Start_In_Berlin();
+            Phone.Add_Place("Sydney", "-33.87", "151.21");
+            var navigation = Xamarin.Forms.Application.Current.MainPage.Navigation;
+
+            Phone.Tap("Choose a location");
+            Phone.Wait(() => navigation.ModalStack.Count == 1, "the layer");
+            Android.App.AndroidSystem.Back();
+            Phone.Wait(() => navigation.ModalStack.Count == 0, "the layer to close");
+            Assert.IsType<VELLELIA.ic_page.pageMain>(AndroidHost.Screen.Top_Page);
+
+            AndroidHost.Screen.Menu();
+            Phone.Tap("Locations");
+            Phone.Wait(() => AndroidHost.Screen.Top_Page is VELLELIA.ic_page.pageLocation, "the location page");
+            Android.App.AndroidSystem.Back();
+            Phone.Wait(() => AndroidHost.Screen.Top_Page is VELLELIA.ic_page.pageMain, "the home page");
+            Assert.NotNull(Android.App.AndroidSystem.Top);
+
+            Android.App.AndroidSystem.Back();
+            Phone.Wait(() => Android.App.AndroidSystem.Top == null, "the app to end");
+            Phone.No_Exception_Reported();
+        }
     }
 }
