@@ -2,7 +2,7 @@
 // file that every device of the user shares (VELLELIA_SYNC names it; by default it lies beside
 // the app data folder). Uploaded rows are kept by their hash, stamped with the sync time and
 // handed back with the rows other devices stored since this device's last sync; a row marked
-// Delete leaves the store and its id is handed back.
+// Delete stays in the store as such, so other devices hear of it, and its id is handed back.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -65,15 +65,17 @@ namespace CoreWSM
                         string hash = (string)row["Location_Hash_For_Server"];
                         JObject stored = rows.OfType<JObject>().FirstOrDefault(r => (string)r["Location_Hash_For_Server"] == hash);
                         stored?.Remove();
-                        if ((string)row["Location_Status_For_Server"] == "Delete")
+                        int id = (int)row["Location_ID"];
+                        bool delete = (string)row["Location_Status_For_Server"] == "Delete";
+                        if (delete)
                         {
-                            deleted.Add((int)row["Location_ID"]);
-                            continue;
+                            deleted.Add(id);
+                            // A row the store never had is known to no other device.
+                            if (stored == null) continue;
                         }
                         // The store keeps one id a row for all devices: a row new to it whose id
                         // another row holds gets the next free id, and the old one is given up.
-                        int id = (int)row["Location_ID"];
-                        if (stored == null && rows.OfType<JObject>().Any(r => (int)r["Location_ID"] == id))
+                        else if (stored == null && rows.OfType<JObject>().Any(r => (int)r["Location_ID"] == id))
                         {
                             deleted.Add(id);
                             row["Location_ID"] = rows.OfType<JObject>().Max(r => (int)r["Location_ID"]) + 1;
@@ -81,7 +83,7 @@ namespace CoreWSM
                         row["Location_Last_Server_Sync_DateTime"] = now;
                         row["Stored_By"] = device;
                         rows.Add(row);
-                        returned.Add(row.DeepClone());
+                        if (!delete) returned.Add(row.DeepClone());
                     }
 
                 store[user] = rows;

@@ -1,5 +1,5 @@
 // Stand-in for the GeoTimeZone package (not served by the registry here): the IANA zone of a
-// position, taken as the zone whose reference point in the system's tzdata table (zone1970.tab)
+// position, taken as the zone whose reference point in the system's tzdata table (zone.tab)
 // lies nearest, else Etc/GMT±N from the longitude.
 using System;
 using System.Collections.Generic;
@@ -28,7 +28,7 @@ namespace GeoTimeZone
         }
     }
 
-    /// <summary>The rows of zone1970.tab: country codes, reference point and zone; shared with the geocoding stand-in.</summary>
+    /// <summary>The rows of zone.tab: country code, reference point and zone; shared with the geocoding stand-in.</summary>
     public static class Zone_Table
     {
         public class Row
@@ -43,7 +43,7 @@ namespace GeoTimeZone
 
         static List<Row> rows;
 
-        public static List<Row> Rows => rows ?? (rows = Read("/usr/share/zoneinfo/zone1970.tab"));
+        public static List<Row> Rows => rows ?? (rows = Read("/usr/share/zoneinfo/zone.tab"));
 
         static List<Row> Read(string path)
         {
@@ -59,7 +59,7 @@ namespace GeoTimeZone
                 int split = coordinates.IndexOfAny(new[] { '+', '-' }, 1);
                 result.Add(new Row
                 {
-                    Country_Code = columns[0].Split(',')[0],
+                    Country_Code = columns[0],
                     Latitude = Degrees(coordinates.Substring(0, split), 2),
                     Longitude = Degrees(coordinates.Substring(split), 3),
                     Zone = columns[2]

@@ -1,6 +1,6 @@
 // Stand-in for the Xamarin.Essentials package: its phone-only parts throw outside a phone, so this
 // gives the device's side here. The GPS fix is the position VELLELIA_GPS names ("lat,lon"), none
-// when unset; geocoding is a small gazetteer over the cities of the system's zone1970.tab;
+// when unset; geocoding is a small gazetteer over the cities of the system's zone.tab;
 // permission requests go to the activity and are answered through its OnRequestPermissionsResult;
 // the app data folder is the one VELLELIA_DATA names.
 using System;

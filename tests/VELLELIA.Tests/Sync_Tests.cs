@@ -46,19 +46,24 @@ namespace VELLELIA.Tests
             Phone.Tap("Rome");
             Phone.Tap("Delete location");
             Phone.Wait(() => Table().Length == 1, "Rome deleted once the server confirmed it");
-            Assert.Equal(new[] { "Paris" }, Store().Select(r => (string)r["Location_Name"]));
+            Assert.Equal(new[] { "Paris Active", "Rome Delete" }, Store().Select(r => r["Location_Name"] + " " + r["Location_Status_For_Server"]));
             Phone.No_Exception_Reported();
         }
 
+        static string Device(string name) => Path.Combine(Path.GetDirectoryName(Environment.GetEnvironmentVariable("VELLELIA_DATA")), name);
+
+        static string[] Listed() => Pagemodel_Holder.Pagemodel_Location_Instance.Location_List_Sorted_List.Select(r => r.Location_Name).ToArray();
+
         [Fact]
-        public void Places_Another_Device_Stored_Arrive_At_Database_Start()
+        public void Places_Another_Device_Stored_Or_Deleted_Arrive_At_Database_Start()
         {
             if (Phone.Fresh()) return;
             Phone.Start();
             Sign_In();
             Phone.Add_Place("Paris", "48.85", "2.35", "from the phone");
+            Phone.Add_Place("Rome", "41.9", "12.5");
 
-            Phone.Restart(nameof(Tablet), Path.Combine(Path.GetDirectoryName(Environment.GetEnvironmentVariable("VELLELIA_DATA")), "tablet"));
+            Phone.Restart(nameof(Tablet), Device("tablet"));
         }
 
         void Tablet()
@@ -71,9 +76,29 @@ namespace VELLELIA.Tests
         void Tablet_Again()
         {
             Phone.Start();
-            Phone.Wait(() => Pagemodel_Holder.Pagemodel_Location_Instance.Location_List_Sorted_List.Any(r => r.Location_Name == "Paris"), "Paris from the phone");
-            Assert.Equal("from the phone", Table().Single().Location_Notice);
-            Assert.NotEqual(DateTime.MinValue, Table().Single().Location_Last_Server_Sync_DateTime);
+            Phone.Wait(() => Listed().SequenceEqual(new[] { "Paris", "Rome" }), "Paris and Rome from the phone");
+            Assert.Equal("from the phone", Table()[0].Location_Notice);
+            Assert.All(Table(), r => Assert.NotEqual(DateTime.MinValue, r.Location_Last_Server_Sync_DateTime));
+            Phone.Restart(nameof(Phone_Deletes_Paris), Device("phone"));
+        }
+
+        void Phone_Deletes_Paris()
+        {
+            Phone.Start();
+            Screen.Menu();
+            Phone.Tap("Locations");
+            Phone.Tap("Paris");
+            Phone.Tap("Delete location");
+            Phone.Wait(() => Table().Length == 1, "Paris deleted once the server confirmed it");
+            Phone.Restart(nameof(Tablet_After_The_Delete), Device("tablet"));
+        }
+
+        void Tablet_After_The_Delete()
+        {
+            Phone.Start();
+            Phone.Wait(() => Table().Any(r => r.Location_Name == "Paris" && r.Location_Status_For_Server == "Delete"), "the delete from the phone");
+            Assert.Equal(new[] { "Rome" }, Listed());
+            Assert.DoesNotContain(Pagemodel_Holder.Pagemodel_Global_Instance.Location_List_OC, r => r.Location_Name == "Paris");
         }
 
         [Fact]
