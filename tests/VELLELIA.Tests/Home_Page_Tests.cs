@@ -80,6 +80,16 @@ namespace VELLELIA.Tests
             Phone.Wait(() => Phone.Shows().Contains("Sun, 21 Jun 2026"), "the day before");
             Assert.Equal(Midsummer, Picker().Date);
             Assert.Equal(sunset_21, Phone.Time_After("Sunset"));
+
+            // Berlin has no moonset on 17 Dec 2026, whichever day it is reached from.
+            foreach (var (from, control) in new[] { (new DateTime(2026, 12, 16), "fas-forward"), (new DateTime(2026, 12, 18), "fas-backward") })
+            {
+                Phone.Set_Date(from);
+                Assert.NotEqual("Phase", Phone.After("Moonset"));
+                Phone.Tap(control);
+                Phone.Wait(() => Phone.Shows().Contains("Thu, 17 Dec 2026"), "17 Dec from " + from.Day);
+                Assert.Equal("Phase", Phone.After("Moonset"));
+            }
             Phone.No_Exception_Reported();
         }
 
@@ -141,10 +151,13 @@ namespace VELLELIA.Tests
 
         void Second_Start()
         {
+            Environment.SetEnvironmentVariable("VELLELIA_GPS", "-33.87,151.21");
             Phone.Start();
-            Assert.Contains("No location", Phone.Shows());
+            Phone.Wait(() => Phone.After("Position") == "52.52/13.4", "the saved position");
+            Assert.Contains("Berlin", Phone.Shows());
+            Assert.False(Screen.Wait_Until(() => Phone.Shows().Contains("Sydney"), 1500));
             Phone.Tap("fas-location-arrow");
-            Phone.Wait(() => Phone.Shows().Contains("Berlin"), "the current location after the tap");
+            Phone.Wait(() => Phone.Shows().Contains("Sydney"), "the current location after the tap");
         }
 
         [Fact]

@@ -172,14 +172,17 @@ namespace VELLELIA.Tests
             Phone.Tap("Delete location");
             Assert.Equal("Are you sure?", Screen.Shown_Dialogs.Last().Title);
             Assert.Equal("Active", Table()[2].Location_Status_For_Server);
-            Phone.Tap("Cancel");
+            Screen.Type(1, "Madrid Centro");
+            Phone.Tap("Save");
+            Phone.Wait(() => Screen.Top_Page is ic_page.pageLocation, "the list again");
+            Assert.Equal("Madrid Centro", Table()[2].Location_Name);
 
             Screen.Auto_Answer = true;
             Phone.Tap("Roma");
             Phone.Tap("Delete location");
             Phone.Wait(() => Screen.Top_Page is ic_page.pageLocation, "the list again");
             Assert.Equal("Delete", Table()[0].Location_Status_For_Server);
-            Assert.Equal(new[] { "Athens", "Madrid" }, Listed());
+            Assert.Equal(new[] { "Athens", "Madrid Centro" }, Listed());
             Assert.DoesNotContain(Pagemodel_Holder.Pagemodel_Global_Instance.Location_List_OC, r => r.Location_Name == "Roma");
             Phone.No_Exception_Reported();
         }
@@ -222,6 +225,14 @@ namespace VELLELIA.Tests
             Assert.Equal(new[] { "Athens", "Rome" }, Listed());
             Assert.Contains("Colosseum", Phone.Shows());
             Assert.All(Table(), r => Assert.Equal(DateTime.MinValue, r.Location_Last_Server_Sync_DateTime));
+
+            // The form is first made here, for an edit: the GPS fix must not move the place.
+            Phone.Tap("Rome");
+            Assert.False(Screen.Wait_Until(() => Phone.Shows().Contains("<3: 52.52>"), 1500));
+            Screen.Type(1, "Roma");
+            Phone.Tap("Save");
+            Phone.Wait(() => Listed().Contains("Roma"), "Roma saved");
+            Assert.Equal(41.9, Table().Single(r => r.Location_Name == "Roma").Location_Latitude);
         }
     }
 }

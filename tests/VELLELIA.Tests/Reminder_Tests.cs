@@ -81,6 +81,7 @@ namespace VELLELIA.Tests
             CoreRun.Save("Notification_Location_GPS_SunMoon_Last_Sync_DateTime", DateTime.Now.AddDays(-7));
             Phone.Start();
             Phone.Wait(() => Last_Resync > DateTime.Now.AddMinutes(-1), "a resync");
+            Phone.Wait(() => Tray().Count >= 6 && Tray().All(n => n.Description.StartsWith("Berlin")), "the reminders for the kept position");
 
             Phone.Restart(nameof(Old_But_Switched_Off));
         }

@@ -67,6 +67,7 @@ namespace VELLELIA.Tests
             Assert.DoesNotContain(Rows(), r => r.SunMoon_Datetime_Is_Today);
 
             Phone.Tap("fas-forward");
+            Phone.Wait(() => CoreWSM.CoreRun.Get<int>("Selected_Year") == year, "this year again");
             Phone.Tap("fas-forward");
             Phone.Wait(() => Phone.Shows().Contains((year + 1).ToString()) && Rows()[0].SunMoon_Datetime.Year == year + 1, "the year after");
             Assert.Equal(year + 1, CoreWSM.CoreRun.Get<int>("Selected_Year"));

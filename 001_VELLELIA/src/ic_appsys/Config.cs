@@ -39,6 +39,9 @@ namespace VELLELIA.ic_appsys
                 CoreRun.Register_Default("Selected_Year", DateTime.Now.Year);
                 CoreRun.Register_Default("Location_Sort_Key", "Location_Name");
                 CoreRun.Register_Default("Location_Sorting", "ASC");
+                CoreRun.Register_Default("Location_GPS_Latitude", 0.0);
+                CoreRun.Register_Default("Location_GPS_Longitude", 0.0);
+                CoreRun.Register_Default("Location_GPS_Name", "");
                 CoreRun.Register_Default("Notification_Location_GPS_SunMoon", false);
                 CoreRun.Register_Default("Notification_Hour_Location_GPS_SunMoon", "08:00");
                 CoreRun.Register_Default("Notification_Location_GPS_SunMoon_Last_Sync_DateTime", DateTime.MinValue);

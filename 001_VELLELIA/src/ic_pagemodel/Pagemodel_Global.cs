@@ -30,7 +30,8 @@ namespace VELLELIA.ic_pagemodel
 
         /// <summary>
         /// The current position and its place name, once the GPS gave one; its row (Location_ID 0)
-        /// is built on each refresh.
+        /// is built on each refresh. The last fix is kept in the settings, so a new app process
+        /// starts with it.
         /// </summary>
         private Location Location_GPS;
 
@@ -77,6 +78,11 @@ namespace VELLELIA.ic_pagemodel
             try
             {
                 ObservableCollection<viewmodelLocation_List_Row> Location_List_New = new ObservableCollection<viewmodelLocation_List_Row>();
+                if (Location_GPS == null && CoreRun.Get<string>("Location_GPS_Name") != "")
+                {
+                    Location_GPS_Name = CoreRun.Get<string>("Location_GPS_Name");
+                    Location_GPS = new Location(CoreRun.Get<double>("Location_GPS_Latitude"), CoreRun.Get<double>("Location_GPS_Longitude"));
+                }
                 if (Location_GPS != null)
                 {
                     // Built anew like the saved rows, so its texts follow the language.
@@ -153,6 +159,9 @@ namespace VELLELIA.ic_pagemodel
                         Placemark placemark = (await Geocoding.GetPlacemarksAsync(location.Latitude, location.Longitude))?.FirstOrDefault();
                         Location_GPS_Name = placemark?.Locality ?? Translator.Instance["Location"];
                         Location_GPS = location;
+                        CoreRun.Save("Location_GPS_Latitude", location.Latitude);
+                        CoreRun.Save("Location_GPS_Longitude", location.Longitude);
+                        CoreRun.Save("Location_GPS_Name", Location_GPS_Name);
 
                         // The position is no user content, so nothing is synced for it.
                         DependencyService.Get<IList_Data_Manager>().Content_Updated(new List<string> { "location_gps_position" }, false);

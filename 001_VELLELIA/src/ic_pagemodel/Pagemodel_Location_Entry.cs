@@ -100,12 +100,12 @@ namespace VELLELIA.ic_pagemodel
 
                         try
                         {
-                            // Medium accuracy with a one-second timeout. A null result leaves the
-                            // entries unchanged.
+                            // Medium accuracy with a one-second timeout. A null result, or a
+                            // place being edited, leaves the entries unchanged.
                             var request = new GeolocationRequest(GeolocationAccuracy.Medium, TimeSpan.FromSeconds(1));
                             Location location = await Geolocation.GetLocationAsync(request);
 
-                            if (location != null)
+                            if (location != null && Location_List_Row_Data == null)
                             {
                                 // ToString() uses the current culture, so the decimal separator
                                 // follows the device settings.
@@ -387,9 +387,6 @@ namespace VELLELIA.ic_pagemodel
                 return new Command(() =>
                 {
                     Location_Entry_Delete();
-                    // Cleared even when the confirmation was declined, so after this command the
-                    // form never has an edit target.
-                    Location_List_Row_Data = null;
                 });
             }
         }

@@ -392,14 +392,13 @@ namespace VELLELIA.ic_viewmodel
             try
             {
                 // A key is missing when the calculation threw part way through. The matching
-                // property then keeps its previous value, and a moon time is not reset to null
-                // when the moon does not rise or set that day.
+                // sun property then keeps its previous value; a moon time the day lacks is null.
                 Dictionary<string, Object> SunMoon_Holder = SunAndMoonFor(Location_Datetime_Work);
                 if (SunMoon_Holder.ContainsKey("SunTimes_Start_Sunrise")) { SunTimes_Start_Sunrise = (DateTime)SunMoon_Holder["SunTimes_Start_Sunrise"]; }
                 if (SunMoon_Holder.ContainsKey("SunTimes_Start_Sunset")) { SunTimes_Start_Sunset = (DateTime)SunMoon_Holder["SunTimes_Start_Sunset"]; }
                 if (SunMoon_Holder.ContainsKey("Sunlight_Duration_Ticks")) { Sunlight_Duration_Ticks = (long)SunMoon_Holder["Sunlight_Duration_Ticks"]; }
-                if (SunMoon_Holder.ContainsKey("MoonTimes_Start_Moonrise")) { MoonTimes_Start_Moonrise = (DateTime)SunMoon_Holder["MoonTimes_Start_Moonrise"]; }
-                if (SunMoon_Holder.ContainsKey("MoonTimes_Start_Moonset")) { MoonTimes_Start_Moonset = (DateTime)SunMoon_Holder["MoonTimes_Start_Moonset"]; }
+                MoonTimes_Start_Moonrise = SunMoon_Holder.ContainsKey("MoonTimes_Start_Moonrise") ? (DateTime?)SunMoon_Holder["MoonTimes_Start_Moonrise"] : null;
+                MoonTimes_Start_Moonset = SunMoon_Holder.ContainsKey("MoonTimes_Start_Moonset") ? (DateTime?)SunMoon_Holder["MoonTimes_Start_Moonset"] : null;
                 if (SunMoon_Holder.ContainsKey("Location_MoonTimes_Image")) { Location_MoonTimes_Image = (ImageSource)SunMoon_Holder["Location_MoonTimes_Image"]; }
                 if (SunMoon_Holder.ContainsKey("Location_MoonTimes_Phase")) { Location_MoonTimes_Phase = (string)SunMoon_Holder["Location_MoonTimes_Phase"]; }
             }
