@@ -12,8 +12,6 @@ namespace VELLELIA.Tests
     {
         static table_location_list[] Table() => CoreDB.Query<table_location_list>("select * from location_list order by Location_ID").ToArray();
 
-        static string[] Listed() => Pagemodel_Holder.Pagemodel_Location_Instance.Location_List_Sorted_List.Select(r => r.Location_Name).ToArray();
-
         static void Open_Locations()
         {
             Screen.Menu();
@@ -59,7 +57,7 @@ namespace VELLELIA.Tests
         {
             if (Phone.Fresh()) return;
             Start_With_Places();
-            Assert.Equal(new[] { "Athens", "Madrid", "Rome" }, Listed());
+            Assert.Equal(new[] { "Athens", "Madrid", "Rome" }, Phone.Listed());
 
             Phone.Tap("fas-cog");
             Phone.Wait(() => Screen.Top_Page is ic_page.pageLocation_Settings, "the sort settings");
@@ -68,7 +66,7 @@ namespace VELLELIA.Tests
             Phone.Tap("Cancel");
             Phone.Wait(() => Screen.Top_Page is ic_page.pageLocation, "the list again");
             Assert.Equal("Location_Name", CoreRun.Get<string>("Location_Sort_Key"));
-            Assert.Equal(new[] { "Athens", "Madrid", "Rome" }, Listed());
+            Assert.Equal(new[] { "Athens", "Madrid", "Rome" }, Phone.Listed());
 
             Phone.Tap("fas-cog");
             Assert.True(Screen.Pick(1, 2));
@@ -77,7 +75,7 @@ namespace VELLELIA.Tests
             Phone.Wait(() => Screen.Top_Page is ic_page.pageLocation, "the list again");
             Assert.Equal("Location_Insert_DateTime", CoreRun.Get<string>("Location_Sort_Key"));
             Assert.Equal("DESC", CoreRun.Get<string>("Location_Sorting"));
-            Assert.Equal(new[] { "Madrid", "Athens", "Rome" }, Listed());
+            Assert.Equal(new[] { "Madrid", "Athens", "Rome" }, Phone.Listed());
             string[] shows = Phone.Shows();
             Assert.True(Array.IndexOf(shows, "Madrid") < Array.IndexOf(shows, "Athens"));
             Phone.No_Exception_Reported();
@@ -182,7 +180,7 @@ namespace VELLELIA.Tests
             Phone.Tap("Delete location");
             Phone.Wait(() => Screen.Top_Page is ic_page.pageLocation, "the list again");
             Assert.Equal("Delete", Table()[0].Location_Status_For_Server);
-            Assert.Equal(new[] { "Athens", "Madrid Centro" }, Listed());
+            Assert.Equal(new[] { "Athens", "Madrid Centro" }, Phone.Listed());
             Assert.DoesNotContain(Pagemodel_Holder.Pagemodel_Global_Instance.Location_List_OC, r => r.Location_Name == "Roma");
             Phone.No_Exception_Reported();
         }
@@ -213,7 +211,7 @@ namespace VELLELIA.Tests
             Start_With_Places();
             Phone.Tap("Madrid");
             Phone.Tap("Delete location");
-            Phone.Wait(() => !Listed().Contains("Madrid"), "Madrid gone");
+            Phone.Wait(() => !Phone.Listed().Contains("Madrid"), "Madrid gone");
 
             Phone.Restart(nameof(After_Restart));
         }
@@ -222,7 +220,7 @@ namespace VELLELIA.Tests
         {
             Phone.Start();
             Open_Locations();
-            Assert.Equal(new[] { "Athens", "Rome" }, Listed());
+            Assert.Equal(new[] { "Athens", "Rome" }, Phone.Listed());
             Assert.Contains("Colosseum", Phone.Shows());
             Assert.All(Table(), r => Assert.Equal(DateTime.MinValue, r.Location_Last_Server_Sync_DateTime));
 
@@ -231,7 +229,7 @@ namespace VELLELIA.Tests
             Assert.False(Screen.Wait_Until(() => Phone.Shows().Contains("<3: 52.52>"), 1500));
             Screen.Type(1, "Roma");
             Phone.Tap("Save");
-            Phone.Wait(() => Listed().Contains("Roma"), "Roma saved");
+            Phone.Wait(() => Phone.Listed().Contains("Roma"), "Roma saved");
             Assert.Equal(41.9, Table().Single(r => r.Location_Name == "Roma").Location_Latitude);
         }
     }

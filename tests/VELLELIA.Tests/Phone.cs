@@ -97,6 +97,9 @@ namespace VELLELIA.Tests
             return index >= 0 && index + 1 < lines.Length ? lines[index + 1] : null;
         }
 
+        /// <summary>The saved places as the location page lists them.</summary>
+        public static string[] Listed() => VELLELIA.ic_pagemodel.Pagemodel_Holder.Pagemodel_Location_Instance.Location_List_Sorted_List.Select(r => r.Location_Name).ToArray();
+
         /// <summary>The time shown after the label, e.g. after "Sunrise".</summary>
         public static TimeSpan Time_After(string label) => DateTime.Parse(After(label), English).TimeOfDay;
 

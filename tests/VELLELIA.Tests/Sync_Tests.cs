@@ -52,8 +52,6 @@ namespace VELLELIA.Tests
 
         static string Device(string name) => Path.Combine(Path.GetDirectoryName(Environment.GetEnvironmentVariable("VELLELIA_DATA")), name);
 
-        static string[] Listed() => Pagemodel_Holder.Pagemodel_Location_Instance.Location_List_Sorted_List.Select(r => r.Location_Name).ToArray();
-
         [Fact]
         public void Places_Another_Device_Stored_Or_Deleted_Arrive_At_Database_Start()
         {
@@ -76,7 +74,7 @@ namespace VELLELIA.Tests
         void Tablet_Again()
         {
             Phone.Start();
-            Phone.Wait(() => Listed().SequenceEqual(new[] { "Paris", "Rome" }), "Paris and Rome from the phone");
+            Phone.Wait(() => Phone.Listed().SequenceEqual(new[] { "Paris", "Rome" }), "Paris and Rome from the phone");
             Assert.Equal("from the phone", Table()[0].Location_Notice);
             Assert.All(Table(), r => Assert.NotEqual(DateTime.MinValue, r.Location_Last_Server_Sync_DateTime));
             Phone.Restart(nameof(Phone_Deletes_Paris), Device("phone"));
@@ -97,7 +95,7 @@ namespace VELLELIA.Tests
         {
             Phone.Start();
             Phone.Wait(() => Table().Any(r => r.Location_Name == "Paris" && r.Location_Status_For_Server == "Delete"), "the delete from the phone");
-            Assert.Equal(new[] { "Rome" }, Listed());
+            Assert.Equal(new[] { "Rome" }, Phone.Listed());
             Assert.DoesNotContain(Pagemodel_Holder.Pagemodel_Global_Instance.Location_List_OC, r => r.Location_Name == "Paris");
         }
 
