@@ -132,16 +132,23 @@ namespace VELLELIA
         }
 
         /// <summary>
-        /// Callers do not await this. The user data sync is started before the sun/moon
-        /// notifications are rescheduled.
+        /// Callers do not await this, so its own try/catch reports what fails. The user data sync
+        /// is started before the sun/moon notifications are rescheduled.
         /// </summary>
         private async void Sync_User_And_Notification()
         {
-            await Task.Run(async () =>
+            try
             {
-                DependencyService.Get<IUser_Manager>().Sync_User_Data(true);
-                CoreNotification_Manager.Resync_Type_Notification("Location_GPS_SunMoon");
-            });
+                await Task.Run(async () =>
+                {
+                    DependencyService.Get<IUser_Manager>().Sync_User_Data(true);
+                    CoreNotification_Manager.Resync_Type_Notification("Location_GPS_SunMoon");
+                });
+            }
+            catch (Exception exception)
+            {
+                CoreExceptionHandler.SentryException(exception, true);
+            }
         }
     }
 }

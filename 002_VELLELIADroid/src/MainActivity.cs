@@ -58,7 +58,11 @@ namespace VELLELIA.Droid
                 CorePerformance.Track("MainActivity OnCreate Forms9Patch", false);
 
 
+                // Removed first, so the application's handler and a recreated activity leave one
+                // subscription each; the activity's own handler goes in OnDestroy.
+                AppDomain.CurrentDomain.UnhandledException -= CoreExceptionHandler.CurrentDomainOnUnhandledException;
                 AppDomain.CurrentDomain.UnhandledException += CoreExceptionHandler.CurrentDomainOnUnhandledException;
+                TaskScheduler.UnobservedTaskException -= CoreExceptionHandler.TaskSchedulerOnUnobservedTaskException;
                 TaskScheduler.UnobservedTaskException += CoreExceptionHandler.TaskSchedulerOnUnobservedTaskException;
                 AndroidEnvironment.UnhandledExceptionRaiser += AndroidEnvironment_UnhandledExceptionRaiser;
 
@@ -116,6 +120,13 @@ namespace VELLELIA.Droid
         public void AndroidEnvironment_UnhandledExceptionRaiser(object sender, RaiseThrowableEventArgs e)
         {
             CoreLog.debug("CoreExceptionHandler AndroidEnvironment_UnhandledExceptionRaiser");
+        }
+
+        protected override void OnDestroy()
+        {
+            AndroidEnvironment.UnhandledExceptionRaiser -= AndroidEnvironment_UnhandledExceptionRaiser;
+
+            base.OnDestroy();
         }
 
         protected override void OnNewIntent(global::Android.Content.Intent intent)

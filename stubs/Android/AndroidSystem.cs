@@ -84,6 +84,7 @@ namespace Android.App
         {
             bool was_top = activity == Top;
             lock (Back_Stack) Back_Stack.Remove(activity);
+            Guard(activity.Destroy);
             if (was_top && Top != null) Guard(Top.Resume);
         }
 

@@ -43,6 +43,7 @@ namespace Android.App
         protected virtual void OnStart() { }
         protected virtual void OnResume() { }
         protected virtual void OnPause() { }
+        protected virtual void OnDestroy() { }
         protected virtual void OnNewIntent(Intent intent) { }
         protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
 
@@ -60,6 +61,7 @@ namespace Android.App
         internal void Start() => OnStart();
         internal void Resume() => OnResume();
         internal void Pause() => OnPause();
+        internal void Destroy() => OnDestroy();
         internal void New_Intent(Intent intent) => OnNewIntent(intent);
     }
 }

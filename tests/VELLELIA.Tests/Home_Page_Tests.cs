@@ -110,6 +110,14 @@ namespace VELLELIA.Tests
             Phone.Tap("Use phone timezone");
             Phone.Wait(() => Phone.Shows().Contains("[ ]"), "the box cleared");
             Assert.Equal(berlin, Phone.Time_After("Sunrise"));
+
+            // Lagos has Berlin's base offset and no summer time, so its times are an hour earlier.
+            Phone.In_Zone("Africa/Lagos", () =>
+            {
+                Phone.Tap("Use phone timezone");
+                Phone.Wait(() => Phone.Shows().Contains("[x]"), "the box ticked in Lagos");
+                Assert.Equal(berlin - TimeSpan.FromHours(1), Phone.Time_After("Sunrise"));
+            });
             Phone.No_Exception_Reported();
         }
 

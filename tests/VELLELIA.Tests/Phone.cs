@@ -127,6 +127,20 @@ namespace VELLELIA.Tests
             Wait(() => !(Screen.Top_Page is VELLELIA.ic_page.pageLocation_Entry), "the form to close");
         }
 
+        /// <summary>Runs the action with the phone set to the given time zone.</summary>
+        public static void In_Zone(string zone, Action action)
+        {
+            string before = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+            try { action(); }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", before);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
         public static void Tap(string text) => Assert.True(Screen.Tap(text), "nothing shows " + text + "\n" + Screen.Render());
 
         public static void No_Exception_Reported() => Assert.Empty(CoreWSM.debug.CoreExceptionHandler.Reported);

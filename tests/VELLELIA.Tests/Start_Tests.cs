@@ -1,5 +1,9 @@
 using System;
 using System.Globalization;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+using CoreWSM.debug;
 using Xunit;
 
 namespace VELLELIA.Tests
@@ -51,6 +55,21 @@ namespace VELLELIA.Tests
             Android.App.AndroidSystem.Back();
             Phone.Wait(() => Android.App.AndroidSystem.Top == null, "the app to end");
             Phone.No_Exception_Reported();
+
+            // Opened again while the process lives, a fault is still reported once.
+            Android.App.AndroidSystem.Open_Launcher();
+            Phone.Wait(() => Android.App.AndroidSystem.Top is VELLELIA.Droid.MainActivity, "the app opened again");
+            Exception fault = Unobserved_Fault();
+            Phone.Wait(() => { GC.Collect(); GC.WaitForPendingFinalizers(); return CoreExceptionHandler.Reported.Any(e => e.InnerException == fault); }, "the fault reported");
+            Assert.Single(CoreExceptionHandler.Reported, e => e.InnerException == fault);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static Exception Unobserved_Fault()
+        {
+            Exception fault = new InvalidOperationException("a task nobody waits for");
+            ((IAsyncResult)Task.Run((Action)(() => throw fault))).AsyncWaitHandle.WaitOne();
+            return fault;
         }
     }
 }

@@ -87,9 +87,32 @@ namespace VELLELIA.Tests
             Phone.Tap("Use phone timezone");
             Phone.Wait(() => Rows()[171] != berlin, "the rows in the phone's zone");
             Assert.Equal(berlin.SunMoon_Start_Sunrise.AddHours(-2) + TimeZoneInfo.Local.GetUtcOffset(berlin.SunMoon_Datetime), Rows()[171].SunMoon_Start_Sunrise);
+            Phone.Tap("Use phone timezone");
+            Phone.In_Zone("Africa/Lagos", () =>
+            {
+                Phone.Tap("Use phone timezone");
+                Phone.Wait(() => Rows()[171].SunMoon_Start_Sunrise == berlin.SunMoon_Start_Sunrise.AddHours(-1), "the rows in Lagos time, an hour before Berlin's summer time");
+            });
 
             Pagemodel_Holder.Pagemodel_Global_Instance.Location_Now = Pagemodel_Holder.Pagemodel_Global_Instance.Location_List_OC.Single(l => l.Location_Name == "Sydney");
             Phone.Wait(() => Rows()[171].SunMoon_Location.Location_Name == "Sydney", "the rows of Sydney");
+            Phone.No_Exception_Reported();
+        }
+
+        [Fact]
+        public void A_Polar_Day_With_A_Sunrise_But_No_Sunset_Has_No_Day_Length()
+        {
+            if (Phone.Fresh("78.22,15.63")) return;
+            Phone.Start();
+            Phone.Wait(() => Phone.After("Position") == "78.22/15.63", "the current location");
+            CoreWSM.CoreRun.Save("Selected_Year", 2026);
+            Phone.Tap("Sun");
+            Phone.Wait(() => Rows().Length == 365, "the rows of 2026");
+
+            viewmodelSunMoon_List_Row day = Rows()[107];
+            Assert.Equal(new DateTime(2026, 4, 18), day.SunMoon_Datetime);
+            Assert.Equal(default, day.SunMoon_Start_Sunset);
+            Assert.Equal("00:00", day.SunMoon_SunlightDuration_Text);
             Phone.No_Exception_Reported();
         }
 

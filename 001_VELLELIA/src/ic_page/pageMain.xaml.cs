@@ -54,21 +54,25 @@ namespace VELLELIA.ic_page
 
                 if (!CrossCoreAds.HideAds())
                 {
-                    // The banner is built and added to AdBannerLayout on a thread-pool thread, so
-                    // this runs after the constructor returns and is not awaited.
+                    // The banner is started from a thread-pool thread, so this runs after the
+                    // constructor returns and is not awaited; the view itself is built and added
+                    // to AdBannerLayout on the main thread.
                     Task.Run(async () =>
                     {
                         CorePerformance.Track("pageMain Ads Banner Background", true);
-                        // Initialize the AdsBanner instance
-                        AdsBanner ads = new AdsBanner
+                        Device.BeginInvokeOnMainThread(() =>
                         {
-                            VerticalOptions = LayoutOptions.StartAndExpand,
-                            HeightRequest = 75,
-                            BackgroundColor = Color.Transparent
-                        };
+                            // Initialize the AdsBanner instance
+                            AdsBanner ads = new AdsBanner
+                            {
+                                VerticalOptions = LayoutOptions.StartAndExpand,
+                                HeightRequest = 75,
+                                BackgroundColor = Color.Transparent
+                            };
 
-                        // Add the ads instance to the AdBannerLayout
-                        AdBannerLayout.Children.Add(ads);
+                            // Add the ads instance to the AdBannerLayout
+                            AdBannerLayout.Children.Add(ads);
+                        });
                         CorePerformance.Track("pageMain Ads Banner Background", false);
                     });
                 }

@@ -197,20 +197,25 @@ namespace VELLELIA.ic_pagemodel
             {
                 return new Command(async () =>
                 {
-                    // Only the first geocoding match is used; with no match nothing changes.
-                    var location = 
-                        (await Geocoding.GetLocationsAsync(Location_Address_Entry)).FirstOrDefault();
+                    try
+                    {
+                        // Only the first geocoding match is used; with no match nothing changes.
+                        var location = 
+                            (await Geocoding.GetLocationsAsync(Location_Address_Entry)).FirstOrDefault();
 
-                    if (location == null) return;
+                        if (location == null) return;
 
-                    // Both coordinates are set before Location_Changed is raised.
-                    Location_Latitude_Entry = location.Latitude.ToString();
-                    Location_Longitude_Entry = location.Longitude.ToString();
+                        // Both coordinates are set before Location_Changed is raised.
+                        Location_Latitude_Entry = location.Latitude.ToString();
+                        Location_Longitude_Entry = location.Longitude.ToString();
 
-                    // Update location pin
-                    OnPropertyChanged(new PropertyChangedEventArgs("Location_Changed"));
-
-
+                        // Update location pin
+                        OnPropertyChanged(new PropertyChangedEventArgs("Location_Changed"));
+                    }
+                    catch (Exception Ex)
+                    {
+                        CoreExceptionHandler.SentryException(Ex, true);
+                    }
                 });
             }
         }
@@ -606,7 +611,7 @@ namespace VELLELIA.ic_pagemodel
                 // Data Checkup
                 string Error_Module = "";
                 if (string.IsNullOrWhiteSpace(Location_Name_Entry)) { Error_Module = Error_Module + "\n" + CoreWSM.helper.Translator.Instance["Error_Location_Name_Empty"]; }
-                if (!CoreWSM.CoreValue.IsDec(Location_Latitude_Entry) || !CoreWSM.CoreValue.IsDec(Location_Longitude_Entry)) { Error_Module = Error_Module + "\n" + CoreWSM.helper.Translator.Instance["Error_Location_Longitude_Not_Numeric"]; }
+                if (!CoreWSM.CoreValue.IsDec(Location_Latitude_Entry) || !CoreWSM.CoreValue.IsDec(Location_Longitude_Entry) || Math.Abs(CoreWSM.CoreValue.ParseDouble(Location_Latitude_Entry)) > 90 || Math.Abs(CoreWSM.CoreValue.ParseDouble(Location_Longitude_Entry)) > 180) { Error_Module = Error_Module + "\n" + CoreWSM.helper.Translator.Instance["Error_Location_Longitude_Not_Numeric"]; }
 
                 // Location_List_Row_Data must be set here; the edit form is opened through
                 // Location_Entry_Edit_Show.

@@ -295,9 +295,9 @@ namespace VELLELIA.ic_pagemodel
             {
                 return new Command(() =>
                 {
-                    // The day step runs on a thread-pool thread, so the PropertyChanged events
-                    // below are raised off the UI thread.
-                    Task.Run(async () =>
+                    // The day step runs on the main thread, since the PropertyChanged events below
+                    // reach bound views.
+                    MainThread.BeginInvokeOnMainThread(() =>
                     {
                         CoreLog.debug("Pagemodel_Main Loction_Date_Minus_Command");
 
@@ -335,7 +335,7 @@ namespace VELLELIA.ic_pagemodel
             {
                 return new Command(() =>
                 {
-                    Task.Run(async () =>
+                    MainThread.BeginInvokeOnMainThread(() =>
                     {
                         CoreLog.debug("Pagemodel_Main Loction_Date_Plus_Command");
 

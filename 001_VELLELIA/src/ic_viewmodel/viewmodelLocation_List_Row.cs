@@ -370,10 +370,8 @@ namespace VELLELIA.ic_viewmodel
                     /// https://en.wikipedia.org/wiki/List_of_tz_database_time_zones
 
                     _Location_Time_Zone_Info = TimeZoneInfo.FindSystemTimeZoneById(Timezone_Result);
-                    // BaseUtcOffset.Hours keeps only the whole-hour part, so a +5:30 zone gives 5
-                    // here while the seconds below give 19800. Comparisons against the phone's
-                    // hours therefore ignore half-hour zones.
-                    _Location_Base_OffSet_Hours = Location_Time_Zone_Info.BaseUtcOffset.Hours;
+                    // TotalHours keeps the half hour, so a +5:30 zone gives 5.5.
+                    _Location_Base_OffSet_Hours = Location_Time_Zone_Info.BaseUtcOffset.TotalHours;
                     _Location_Base_OffSet= Location_Time_Zone_Info.BaseUtcOffset.TotalSeconds;
 
                     CoreLog.debug("viewmodelLocation_List_Row Location_Base_OffSet BaseUtcOffset_Seconds hours " + Location_Time_Zone_Info.BaseUtcOffset.Hours.ToString() + " " + Location_Time_Zone_Info.SupportsDaylightSavingTime.ToString());
@@ -391,12 +389,12 @@ namespace VELLELIA.ic_viewmodel
             CoreLog.debug("viewmodelLocation_List_Row SunAndMoonWork " + Location_Datetime_Work.ToString());
             try
             {
-                // A key is missing when the calculation threw part way through. The matching
-                // sun property then keeps its previous value; a moon time the day lacks is null.
+                // A key is missing when the day lacks the event, or the calculation threw part
+                // way through. A sun or moon time the day lacks is then cleared.
                 Dictionary<string, Object> SunMoon_Holder = SunAndMoonFor(Location_Datetime_Work);
-                if (SunMoon_Holder.ContainsKey("SunTimes_Start_Sunrise")) { SunTimes_Start_Sunrise = (DateTime)SunMoon_Holder["SunTimes_Start_Sunrise"]; }
-                if (SunMoon_Holder.ContainsKey("SunTimes_Start_Sunset")) { SunTimes_Start_Sunset = (DateTime)SunMoon_Holder["SunTimes_Start_Sunset"]; }
-                if (SunMoon_Holder.ContainsKey("Sunlight_Duration_Ticks")) { Sunlight_Duration_Ticks = (long)SunMoon_Holder["Sunlight_Duration_Ticks"]; }
+                SunTimes_Start_Sunrise = SunMoon_Holder.ContainsKey("SunTimes_Start_Sunrise") ? (DateTime)SunMoon_Holder["SunTimes_Start_Sunrise"] : default(DateTime);
+                SunTimes_Start_Sunset = SunMoon_Holder.ContainsKey("SunTimes_Start_Sunset") ? (DateTime)SunMoon_Holder["SunTimes_Start_Sunset"] : default(DateTime);
+                Sunlight_Duration_Ticks = SunMoon_Holder.ContainsKey("Sunlight_Duration_Ticks") ? (long)SunMoon_Holder["Sunlight_Duration_Ticks"] : 0;
                 MoonTimes_Start_Moonrise = SunMoon_Holder.ContainsKey("MoonTimes_Start_Moonrise") ? (DateTime?)SunMoon_Holder["MoonTimes_Start_Moonrise"] : null;
                 MoonTimes_Start_Moonset = SunMoon_Holder.ContainsKey("MoonTimes_Start_Moonset") ? (DateTime?)SunMoon_Holder["MoonTimes_Start_Moonset"] : null;
                 if (SunMoon_Holder.ContainsKey("Location_MoonTimes_Image")) { Location_MoonTimes_Image = (ImageSource)SunMoon_Holder["Location_MoonTimes_Image"]; }
@@ -438,10 +436,10 @@ namespace VELLELIA.ic_viewmodel
                 {
                     /// nun device timezone
                     TimeZoneInfo Phone_Zone_Info = TimeZoneInfo.Local;
-                    // Only whole hours of the phone's offset are compared. For example, a location
-                    // at +1 and a phone at +1 in summer time (2) gives a difference of 1.
-                    int Hours_App = Phone_Zone_Info.BaseUtcOffset.Hours;
-                    if (Location_Base_OffSet_Hours != Hours_App)
+                    // The phone's offset that day, summer time included, is compared. For example,
+                    // a location at +1 and a phone at +1 in summer time (2) gives a difference of 1.
+                    double Hours_App = Phone_Zone_Info.BaseUtcOffset.TotalHours;
+                    if (BaseUtcOffset_Seconds != Phone_Zone_Info.GetUtcOffset(Location_Datetime_Now).TotalSeconds)
                     {
                         if (Phone_Zone_Info.IsDaylightSavingTime(Location_Datetime_Now))
                         {
@@ -481,10 +479,10 @@ namespace VELLELIA.ic_viewmodel
                         SunMoon_Holder.Add("SunTimes_Start_Sunset", sunPhase.PhaseTime.AddSeconds(BaseUtcOffset_Seconds));
                     }
                 }
-                // Throws if either the sunrise or the sunset key is missing, for example when the
-                // sun does not rise or set that day at high latitudes. In that case the catch
-                // returns the holder without duration or moon entries.
-                SunMoon_Holder.Add("Sunlight_Duration_Ticks", ((DateTime)SunMoon_Holder["SunTimes_Start_Sunset"]).Subtract((DateTime)SunMoon_Holder["SunTimes_Start_Sunrise"]).Ticks);
+                // Only a day with both a sunrise and a sunset has a duration; at high latitudes
+                // the sun may not rise or set that day.
+                if (SunMoon_Holder.ContainsKey("SunTimes_Start_Sunrise") && SunMoon_Holder.ContainsKey("SunTimes_Start_Sunset"))
+                    SunMoon_Holder.Add("Sunlight_Duration_Ticks", ((DateTime)SunMoon_Holder["SunTimes_Start_Sunset"]).Subtract((DateTime)SunMoon_Holder["SunTimes_Start_Sunrise"]).Ticks);
 
                 SunCalcNet.Model.MoonPhase moonPhase = SunCalcNet.MoonCalc.GetMoonPhase(Location_Datetime_Now, Location_Latitude, Location_Longitude);
                 // Rise and Set are null on days when the moon does not cross the horizon, and then
@@ -499,9 +497,9 @@ namespace VELLELIA.ic_viewmodel
                     SunMoon_Holder.Add("MoonTimes_Start_Moonset", ((System.DateTime)moonPhase.Set).AddSeconds(BaseUtcOffset_Seconds));
                 }
 
-                // The local date is re-tagged as UTC without conversion, and the northern
-                // hemisphere is always used regardless of latitude.
-                VELLELIA.ic_class.Moon.PhaseResult Moon_Marker = VELLELIA.ic_class.Moon.Calculate(new System.DateTime(Location_Datetime_Now.Year, Location_Datetime_Now.Month, Location_Datetime_Now.Day, Location_Datetime_Now.Hour, Location_Datetime_Now.Minute, Location_Datetime_Now.Second, DateTimeKind.Utc), VELLELIA.ic_class.Earth.Hemispheres.Northern);
+                // The local date is re-tagged as UTC without conversion; the hemisphere follows
+                // the latitude.
+                VELLELIA.ic_class.Moon.PhaseResult Moon_Marker = VELLELIA.ic_class.Moon.Calculate(new System.DateTime(Location_Datetime_Now.Year, Location_Datetime_Now.Month, Location_Datetime_Now.Day, Location_Datetime_Now.Hour, Location_Datetime_Now.Minute, Location_Datetime_Now.Second, DateTimeKind.Utc), Location_Latitude < 0 ? VELLELIA.ic_class.Earth.Hemispheres.Southern : VELLELIA.ic_class.Earth.Hemispheres.Northern);
                 CoreLog.debugJSON("viewmodelLocation_List_Row MoonMarker", Moon_Marker);
                 SunMoon_Holder.Add("Location_MoonTimes_Image", ImageSource.FromFile(Moon_Marker.Graphic));
                 SunMoon_Holder.Add("Location_MoonTimes_Phase", Moon_Marker.Name);

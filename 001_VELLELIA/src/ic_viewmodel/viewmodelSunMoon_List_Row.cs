@@ -213,10 +213,10 @@ namespace VELLELIA.ic_viewmodel
             {
                 /// nun device timezone
                 TimeZoneInfo Phone_Zone_Info = TimeZoneInfo.Local;
-                // Same phone-zone correction as in the location row. Only whole hours are compared
-                // and summer time adds one hour.
-                int Hours_App = Phone_Zone_Info.BaseUtcOffset.Hours;
-                if (SunMoon_Location.Location_Base_OffSet_Hours != Hours_App)
+                // Same phone-zone correction as in the location row. The phone's offset that day is
+                // compared, and its summer time adds one hour.
+                double Hours_App = Phone_Zone_Info.BaseUtcOffset.TotalHours;
+                if (BaseUtcOffset_Seconds != Phone_Zone_Info.GetUtcOffset(SunMoon_Datetime).TotalSeconds)
                 {
                     if (Phone_Zone_Info.IsDaylightSavingTime(SunMoon_Datetime))
                     {
@@ -255,8 +255,9 @@ namespace VELLELIA.ic_viewmodel
                 }
             }
             // If the sun does not rise or set that day, the default DateTime stays in the unset
-            // field and the duration is computed from it.
-            SunMoon_Sunlight_Duration_Ticks = ((DateTime)SunMoon_Start_Sunset).Subtract((DateTime)SunMoon_Start_Sunrise).Ticks;
+            // field and the day has no duration.
+            if (SunMoon_Start_Sunrise != default(DateTime) && SunMoon_Start_Sunset != default(DateTime))
+                SunMoon_Sunlight_Duration_Ticks = ((DateTime)SunMoon_Start_Sunset).Subtract((DateTime)SunMoon_Start_Sunrise).Ticks;
 
             SunCalcNet.Model.MoonPhase moonPhase = SunCalcNet.MoonCalc.GetMoonPhase(SunMoon_Datetime, SunMoon_Location.Location_Latitude, SunMoon_Location.Location_Longitude);
             if (moonPhase.Rise is DateTime)
@@ -268,7 +269,7 @@ namespace VELLELIA.ic_viewmodel
                 SunMoon_Start_Moonset = ((System.DateTime)moonPhase.Set).AddSeconds(BaseUtcOffset_Seconds);
             }
 
-            VELLELIA.ic_class.Moon.PhaseResult Moon_MapMarker = VELLELIA.ic_class.Moon.Calculate(SunMoon_Datetime, VELLELIA.ic_class.Earth.Hemispheres.Northern);
+            VELLELIA.ic_class.Moon.PhaseResult Moon_MapMarker = VELLELIA.ic_class.Moon.Calculate(SunMoon_Datetime, SunMoon_Location.Location_Latitude < 0 ? VELLELIA.ic_class.Earth.Hemispheres.Southern : VELLELIA.ic_class.Earth.Hemispheres.Northern);
 
             // Phase names are compared in the translated language, so this debug log only fires
             // for these four phases.
