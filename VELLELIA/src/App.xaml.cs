@@ -54,7 +54,7 @@ namespace VELLELIA
                 LocalNotificationCenter.Current.NotificationActionTapped += (NotificationActionEventArgs e) =>
                 {
                     CoreLog.debugJSON("CorePush App NotificationTapped", e);
-                    bool success = CoreNotification_Open.Delegate(e);
+                    CoreNotification_Open.Delegate(e);
                 };
 
                 // Try to prevent notification position exception

@@ -107,7 +107,7 @@ namespace VELLELIA.ic_page
 
             // A new layer manager is built and initialised on every appearance; only the Facebook
             // layer is turned off.
-            CoreLayer_Manager cr = new CoreLayer_Manager
+            CoreLayer_Manager Layer_Manager = new CoreLayer_Manager
             {
                 Layer_Rating_Show = true,
                 Layer_User_Reg_Show = true,
@@ -116,7 +116,7 @@ namespace VELLELIA.ic_page
                 Layer_No_Ads_Show = true,
                 Layer_Interstitial_Show = true
             };
-            cr.Init();
+            Layer_Manager.Init();
         }
 
         #region Button Events

@@ -43,10 +43,10 @@ namespace VELLELIA.ic_page
       {
          // Runs when the page's binding context reaches the list; when no row is today, such as in
          // another year, the scroll position is left unchanged.
-         var sunrise_row = Pagemodel_Holder.Pagemodel_SunMoon_List_Instance.SunMoon_List_OC.FirstOrDefault(t => t.SunMoon_Datetime_Is_Today == true);
-         if (sunrise_row != null)
+         var today_row = Pagemodel_Holder.Pagemodel_SunMoon_List_Instance.SunMoon_List_OC.FirstOrDefault(t => t.SunMoon_Datetime_Is_Today == true);
+         if (today_row != null)
          {
-            (sender as ListView).ScrollTo(sunrise_row, ScrollToPosition.Center, false);
+            (sender as ListView).ScrollTo(today_row, ScrollToPosition.Center, false);
          }
       }
    }

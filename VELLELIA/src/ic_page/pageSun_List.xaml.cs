@@ -76,16 +76,16 @@ namespace VELLELIA.ic_page
         {
             // The ListView inherits the page's BindingContext, so this runs when the constructor
             // assigns it. Rows are read from the shared page model, not from sender.
-            viewmodelSunMoon_List_Row _result =
+            viewmodelSunMoon_List_Row today_row =
                 Pagemodel_Holder.Pagemodel_SunMoon_List_Instance
                     .SunMoon_List_OC
                     .FirstOrDefault(t =>
                         t.SunMoon_Datetime_Is_Today);
 
             // When no row is marked today, as for another year, the list is not scrolled.
-            if (_result != null)
+            if (today_row != null)
                 ((ListView)sender).ScrollTo(
-                    _result,
+                    today_row,
                     ScrollToPosition.Center,
                     false);
         }

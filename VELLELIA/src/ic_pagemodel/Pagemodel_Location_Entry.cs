@@ -68,7 +68,7 @@ namespace VELLELIA.ic_pagemodel
 
             // The task is not awaited, so the constructor returns before the permission request
             // and the position lookup finish.
-            Task<Xamarin.Essentials.PermissionStatus> Start_Refresh_Location_ = CoreWSM.CorePermissionCheck.CheckAndRequest(CoreWSM.CorePermission.Location, Check_Refresh_Location_Start);
+            CoreWSM.CorePermissionCheck.CheckAndRequest(CoreWSM.CorePermission.Location, Check_Refresh_Location_Start);
         }
 
 
@@ -479,8 +479,7 @@ namespace VELLELIA.ic_pagemodel
                 }
                 else if (Error_Module != "")
                 {
-                    string Error_Module_Substring = Error_Module;
-                    CoreWSM.CoreAlert.Dialog(Error_Module_Substring.Substring(1, Error_Module_Substring.Length - 1));
+                    CoreWSM.CoreAlert.Dialog(Error_Module.Substring(1, Error_Module.Length - 1));
                 }
 
 
@@ -552,16 +551,16 @@ namespace VELLELIA.ic_pagemodel
                 }
                 else
                 {
-                    double double_var;
-                    double_var = CoreWSM.CoreValue.ParseDouble(Location_Latitude_Entry);
+                    double Coordinate;
+                    Coordinate = CoreWSM.CoreValue.ParseDouble(Location_Latitude_Entry);
                     // Bounds are inclusive: 90 and -180 pass, while 90.5 or 180.1 are rejected.
-                    if (double_var < -90 || double_var > 90)
+                    if (Coordinate < -90 || Coordinate > 90)
                     {
                         Error_Module = Error_Module + "\n" + CoreWSM.helper.Translator.Instance["Error_Location_Longitude_Not_Numeric"];
                     }
 
-                    double_var = CoreWSM.CoreValue.ParseDouble(Location_Longitude_Entry);
-                    if (double_var < -180 || double_var > 180)
+                    Coordinate = CoreWSM.CoreValue.ParseDouble(Location_Longitude_Entry);
+                    if (Coordinate < -180 || Coordinate > 180)
                     {
                         Error_Module = Error_Module + "\n" + CoreWSM.helper.Translator.Instance["Error_Location_Longitude_Not_Numeric"];
                     }
@@ -591,10 +590,9 @@ namespace VELLELIA.ic_pagemodel
                 }
                 else
                 {
-                    string Error_Module_Substring = Error_Module;
                     // Each message starts with a newline, and dropping the first character removes
                     // only the leading one. Two errors stored as "\nA\nB" are shown as "A\nB".
-                    CoreWSM.CoreAlert.Dialog(Error_Module_Substring.Substring(1, Error_Module_Substring.Length - 1));
+                    CoreWSM.CoreAlert.Dialog(Error_Module.Substring(1, Error_Module.Length - 1));
                 }
 
             }
@@ -637,8 +635,7 @@ namespace VELLELIA.ic_pagemodel
                 }
                 else
                 {
-                    string Error_Module_Substring = Error_Module;
-                    CoreWSM.CoreAlert.Dialog(Error_Module_Substring.Substring(1, Error_Module_Substring.Length - 1));
+                    CoreWSM.CoreAlert.Dialog(Error_Module.Substring(1, Error_Module.Length - 1));
                 }
 
             }

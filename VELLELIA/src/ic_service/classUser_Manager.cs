@@ -39,12 +39,12 @@ namespace VELLELIA.ic_service
                     {
                         // Rows still holding DateTime.MinValue as their sync time have not reached
                         // the server yet, and only those are uploaded.
-                        List<VELLELIA.ic_db.table_location_list> file_content_list = CoreDB.Query<VELLELIA.ic_db.table_location_list>("select * from location_list where Location_Last_Server_Sync_DateTime=?",
+                        List<VELLELIA.ic_db.table_location_list> location_content_list = CoreDB.Query<VELLELIA.ic_db.table_location_list>("select * from location_list where Location_Last_Server_Sync_DateTime=?",
                             DateTime.MinValue);
 
-                        if (file_content_list.Count > 0)
+                        if (location_content_list.Count > 0)
                         {
-                            api_Dictionary["Location_List_From_DB"] = CoreCoding.SerializeToJson(file_content_list);
+                            api_Dictionary["Location_List_From_DB"] = CoreCoding.SerializeToJson(location_content_list);
                         }
                     }
 
@@ -60,10 +60,10 @@ namespace VELLELIA.ic_service
 
                         for (int i = 0; i < Location_List_Delete_ID_List.Count; i++)
                         {
-                            int File_Id = Location_List_Delete_ID_List[i];
-                            CoreLog.debug("classUser_Manager Sync_User_Data delete Location " + File_Id);
+                            int Location_Delete_ID = Location_List_Delete_ID_List[i];
+                            CoreLog.debug("classUser_Manager Sync_User_Data delete Location " + Location_Delete_ID);
 
-                            CoreDB.Execute("delete from location_list where Location_ID=?", File_Id);
+                            CoreDB.Execute("delete from location_list where Location_ID=?", Location_Delete_ID);
                         }
 
                         if (!What_Has_Changed_List.Contains("location_list"))
@@ -76,45 +76,45 @@ namespace VELLELIA.ic_service
                     {
                         CoreLog.debug("classUser_Manager Sync_User_Data sync contains Location_List_From_DB_Return");
 
-                        List<VELLELIA.ic_db.table_location_list> file_list = CoreCoding.Convert<List<VELLELIA.ic_db.table_location_list>>(api_Dictionary_Return["Location_List_From_DB_Return"]);
+                        List<VELLELIA.ic_db.table_location_list> location_return_list = CoreCoding.Convert<List<VELLELIA.ic_db.table_location_list>>(api_Dictionary_Return["Location_List_From_DB_Return"]);
 
-                        CoreLog.debug("classUser_Manager Sync_User_Data sync has Location to create or update " + file_list.Count);
+                        CoreLog.debug("classUser_Manager Sync_User_Data sync has Location to create or update " + location_return_list.Count);
 
 
-                        for (int i = 0; i < file_list.Count; i++)
+                        for (int i = 0; i < location_return_list.Count; i++)
                         {
-                            VELLELIA.ic_db.table_location_list file_data = (VELLELIA.ic_db.table_location_list)file_list[i];
+                            VELLELIA.ic_db.table_location_list location_data = location_return_list[i];
 
                             // We need this is older apps doesnt has this field
-                            if (file_data.Location_Status_For_Server == "")
+                            if (location_data.Location_Status_For_Server == "")
                             {
-                                file_data.Location_Status_For_Server = "Active";
+                                location_data.Location_Status_For_Server = "Active";
                             }
 
 
                             // We need this is older apps doesnt has this field
-                            if (file_data.Location_Hash_For_Server == "")
+                            if (location_data.Location_Hash_For_Server == "")
                             {
-                                file_data.Location_Hash_For_Server = CoreMaster.SyncHash();
-                                file_data.Location_Last_Server_Sync_DateTime = DateTime.MinValue;
+                                location_data.Location_Hash_For_Server = CoreMaster.SyncHash();
+                                location_data.Location_Last_Server_Sync_DateTime = DateTime.MinValue;
                             }
 
 
                             string strSql = "SELECT * FROM location_list where Location_ID=?";
 
-                            List<table_location_list> file_exsits_list = CoreDB.Query<table_location_list>(strSql, file_data.Location_ID);
+                            List<table_location_list> location_exists_list = CoreDB.Query<table_location_list>(strSql, location_data.Location_ID);
 
                             // Rows that exist are updated and the rest inserted, which keeps the
                             // server's Location_ID.
-                            if (file_exsits_list.Count > 0)
+                            if (location_exists_list.Count > 0)
                             {
-                                CoreLog.debug("classUser_Manager Sync_User_Data sync update Location " + file_data.Location_ID);
-                                CoreDB.Update(file_data);
+                                CoreLog.debug("classUser_Manager Sync_User_Data sync update Location " + location_data.Location_ID);
+                                CoreDB.Update(location_data);
                             }
                             else
                             {
-                                CoreLog.debug("classUser_Manager Sync_User_Data sync insert Location " + file_data.Location_ID);
-                                CoreDB.InsertOrReplace(file_data);
+                                CoreLog.debug("classUser_Manager Sync_User_Data sync insert Location " + location_data.Location_ID);
+                                CoreDB.InsertOrReplace(location_data);
                             }
                         }
 

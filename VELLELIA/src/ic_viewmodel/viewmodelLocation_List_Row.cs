@@ -426,7 +426,7 @@ namespace VELLELIA.ic_viewmodel
                     {
                         // Daylight saving is assumed to add exactly one hour on top of the base
                         // offset.
-                        BaseUtcOffset_Seconds += (double)60 * 60;
+                        BaseUtcOffset_Seconds += 60 * 60;
                     }
                 }
                 CoreLog.debug("viewmodelLocation_List_Row SunAndMoon BaseUtcOffset_Seconds1 " + BaseUtcOffset_Seconds.ToString());

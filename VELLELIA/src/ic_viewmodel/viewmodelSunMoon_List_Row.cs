@@ -203,7 +203,7 @@ namespace VELLELIA.ic_viewmodel
                 /// is sommer winter zeit
                 if (SunMoon_Location.Location_Time_Zone_Info.IsDaylightSavingTime(SunMoon_Datetime))
                 {
-                    BaseUtcOffset_Seconds += (double)60 * 60;
+                    BaseUtcOffset_Seconds += 60 * 60;
                 }
             }
 
@@ -257,7 +257,7 @@ namespace VELLELIA.ic_viewmodel
             // If the sun does not rise or set that day, the default DateTime stays in the unset
             // field and the day has no duration.
             if (SunMoon_Start_Sunrise != default(DateTime) && SunMoon_Start_Sunset != default(DateTime))
-                SunMoon_Sunlight_Duration_Ticks = ((DateTime)SunMoon_Start_Sunset).Subtract((DateTime)SunMoon_Start_Sunrise).Ticks;
+                SunMoon_Sunlight_Duration_Ticks = SunMoon_Start_Sunset.Subtract(SunMoon_Start_Sunrise).Ticks;
 
             SunCalcNet.Model.MoonPhase moonPhase = SunCalcNet.MoonCalc.GetMoonPhase(SunMoon_Datetime, SunMoon_Location.Location_Latitude, SunMoon_Location.Location_Longitude);
             if (moonPhase.Rise is DateTime)
@@ -269,17 +269,17 @@ namespace VELLELIA.ic_viewmodel
                 SunMoon_Start_Moonset = ((System.DateTime)moonPhase.Set).AddSeconds(BaseUtcOffset_Seconds);
             }
 
-            VELLELIA.ic_class.Moon.PhaseResult Moon_MapMarker = VELLELIA.ic_class.Moon.Calculate(SunMoon_Datetime, SunMoon_Location.Location_Latitude < 0 ? VELLELIA.ic_class.Earth.Hemispheres.Southern : VELLELIA.ic_class.Earth.Hemispheres.Northern);
+            VELLELIA.ic_class.Moon.PhaseResult Moon_Marker = VELLELIA.ic_class.Moon.Calculate(SunMoon_Datetime, SunMoon_Location.Location_Latitude < 0 ? VELLELIA.ic_class.Earth.Hemispheres.Southern : VELLELIA.ic_class.Earth.Hemispheres.Northern);
 
             // Phase names are compared in the translated language, so this debug log only fires
             // for these four phases.
             List<string> Moon_Phase_Sicher_Log = new List<string>() { CoreWSM.helper.Translator.Instance["Moon_Phase_Waxing_Crescent_Moon"], CoreWSM.helper.Translator.Instance["Moon_Phase_Full_Moon"], CoreWSM.helper.Translator.Instance["Moon_Phase_Waning_Moon"], CoreWSM.helper.Translator.Instance["Moon_Phase_New_Moon"] };
-            if (Moon_Phase_Sicher_Log.Contains(Moon_MapMarker.Name))
+            if (Moon_Phase_Sicher_Log.Contains(Moon_Marker.Name))
             {
-                CoreLog.debug("viewmodelSunMoon_List_Row MoonMarker " + Moon_MapMarker.Name + " " + CoreClock.getDateUS(SunMoon_Datetime, CoreClockFormat.DateTallWithTime));
+                CoreLog.debug("viewmodelSunMoon_List_Row MoonMarker " + Moon_Marker.Name + " " + CoreClock.getDateUS(SunMoon_Datetime, CoreClockFormat.DateTallWithTime));
             }
-            SunMoon_MoonTimes_Image = ImageSource.FromFile(Moon_MapMarker.Graphic);
-            SunMoon_MoonTimes_Phase = Moon_MapMarker.Name;
+            SunMoon_MoonTimes_Image = ImageSource.FromFile(Moon_Marker.Graphic);
+            SunMoon_MoonTimes_Phase = Moon_Marker.Name;
 
             // Today is judged by CoreClock's current date, and only today's row gets the highlight
             // colour from the app resources.
